@@ -456,7 +456,7 @@ namespace TorvoTix
 				// The frame's stored path is updated, so that Save All later writes this frame to
 				// its new name.
 				pathBitmapCadr[indexOfBitmapsArray] = OpenedFileName;  
-				directory = OpenedFileName.Substring(0, OpenedFileName.LastIndexOf('\\')+1);
+				directory = OpenedFileName.Substring(0, OpenedFileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar)+1);
 				this.Text = "TorvoTix - " + OpenedFileName; 
 				SavePicture();
 			}

@@ -226,29 +226,18 @@ namespace TorvoTix
 			openFileDialog1.FilterIndex = 0;
 
 			// An empty name leaves the dialog blank. Otherwise the dialog starts on the last file,
-			// and directory keeps its trailing backslash.
+			// and directory keeps its trailing separator.
 			if(OpenedFileName =="")openFileDialog1.FileName = "";
 			else 
 			{
 				openFileDialog1.FileName = OpenedFileName;
-				directory = OpenedFileName.Substring(0,OpenedFileName.LastIndexOf('\\') + 1);
+				directory = OpenedFileName.Substring(0,OpenedFileName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 			}
 
             
 
 				if(openFileDialog1.ShowDialog() == DialogResult.OK)
-				{
-					OpenedFileName = openFileDialog1.FileName;
-					openBitmap();
-
-					// A load that produced an empty image is not added to the list of versions.
-					if(initialBitmapRGB24.Width <= 0 || initialBitmapRGB24.Height <= 0) return;
-					addNewPictureToArrayOfPictures(false,new Rectangle(0,0,0,0),-1);
-
-					// After a successful open, the directory is stored without its trailing
-					// backslash.
-					directory = OpenedFileName.Substring(0,OpenedFileName.LastIndexOf('\\'));
-				}
+					openPictureFromFile(openFileDialog1.FileName);
 			
 			updateHistogramBitmap();
 			this.Invalidate();

@@ -103,6 +103,7 @@ namespace TorvoTix
 		private System.Windows.Forms.LinkLabel linkLabelCurDirectory;
 		private System.Windows.Forms.CheckBox checkBoxSaveFile;
 		private System.Windows.Forms.CheckBox checkBoxOpen;
+		private System.Windows.Forms.LinkLabel selectWholeLink;
 		private WIA.ImageFile				img;
 		private System.Drawing.Bitmap		draftBitmap;
 		/// <summary>
@@ -168,6 +169,7 @@ namespace TorvoTix
 			this.linkLabelCurDirectory = new System.Windows.Forms.LinkLabel();
 			this.checkBoxSaveFile = new System.Windows.Forms.CheckBox();
 			this.checkBoxOpen = new System.Windows.Forms.CheckBox();
+			this.selectWholeLink = new System.Windows.Forms.LinkLabel();
 			((System.ComponentModel.ISupportInitialize)(this.draftPictureBox)).BeginInit();
 			this.SuspendLayout();
 			// 
@@ -350,11 +352,21 @@ namespace TorvoTix
 			this.checkBoxOpen.Text = "Open in main";
 			this.checkBoxOpen.CheckedChanged += new System.EventHandler(this.checkBoxOpen_CheckedChanged);
 			// 
+			// selectWholeLink
+			// 
+			this.selectWholeLink.Location = new System.Drawing.Point(232, 32);
+			this.selectWholeLink.Name = "selectWholeLink";
+			this.selectWholeLink.Size = new System.Drawing.Size(112, 24);
+			this.selectWholeLink.TabIndex = 15;
+			this.selectWholeLink.Text = "Select whole bed";
+			this.selectWholeLink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.selectWholeLink_LinkClicked);
+			// 
 			// scanner
 			// 
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(192)), ((System.Byte)(255)), ((System.Byte)(255)));
 			this.ClientSize = new System.Drawing.Size(752, 444);
+			this.Controls.Add(this.selectWholeLink);
 			this.Controls.Add(this.checkBoxOpen);
 			this.Controls.Add(this.checkBoxSaveFile);
 			this.Controls.Add(this.linkLabelCurDirectory);
@@ -456,7 +468,7 @@ namespace TorvoTix
 			if(checkBoxOpen.Checked)
 			{
 				// The callback receives the folder joined with the file name saved last.
-				AddPictureFromScan_Item(currentDirectoryToSaveScanFiles+"\\"+nameOfScannedAndSavedFile);
+				AddPictureFromScan_Item(currentDirectoryToSaveScanFiles+Path.DirectorySeparatorChar+nameOfScannedAndSavedFile);
 			}
 		}
 		private void choseDevice()
@@ -566,6 +578,7 @@ namespace TorvoTix
 			int deltadpi=50;
 			int nWrongResolutions=0;
 			comboBoxChooseResolution.Items.Clear();
+			nAvailiableResolutions=0;
 			// Candidate resolutions step by 50, then 100 from 100, 200 from 400, and 400 from 800.
 			// With every value accepted the list is 50, 100, 200, 300, 400, 600, 800, 1200. The
 			// list ends at the optical maximum or at 1200.
@@ -903,7 +916,7 @@ namespace TorvoTix
 					currentDirectoryToSaveScanFiles=linkLabelCurDirectory.Text;
 					// The base name becomes the last folder name: a folder named Receipts gives
 					// base name "Receipts".
-					textBoxBaseName.Text=(currentDirectoryToSaveScanFiles.Substring(currentDirectoryToSaveScanFiles.LastIndexOf("\\")+1));
+					textBoxBaseName.Text=(currentDirectoryToSaveScanFiles.Substring(currentDirectoryToSaveScanFiles.LastIndexOf(Path.DirectorySeparatorChar)+1));
 				}
 			}
 
