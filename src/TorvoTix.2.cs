@@ -521,8 +521,8 @@ namespace TorvoTix
 		}
 
 		/// <summary>
-		/// Saves every frame to its own path. It leaves indexOfBitmapsArray equal to the frame
-		/// count, one past the last frame.
+		/// Saves every frame to its own path. It leaves indexOfBitmapsArray on the last frame,
+		/// whose file SavePicture read back.
 		/// </summary>
 		public void SaveAll_do()
 		{
@@ -536,6 +536,7 @@ namespace TorvoTix
 				SavePicture();
 				indexOfBitmapsArray++; 
 			}
+			indexOfBitmapsArray = numberOfBitmapsInArray - 1;
 		}
 		
 		private void menuItemSaveAll_Click(object sender, System.EventArgs e)
@@ -550,6 +551,7 @@ namespace TorvoTix
 				SavePicture();
 				indexOfBitmapsArray++; 
 			}
+			indexOfBitmapsArray = numberOfBitmapsInArray - 1;
 		}
 		private void toolBarMain_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{ 
@@ -688,6 +690,9 @@ namespace TorvoTix
 			if (trackBarNoise.Value != 0)
 			{
 				double noiseLevel = 0.06*trackBarNoise.Value; 
+				// The sharpened pixels are copied into the scratch bitmap first, so the filter
+				// reads them rather than the unsharpened ones.
+				copyExact(ref slZoom, bytePointerSrc, bytePointerSrc2, srcBitmapByteStride2, wToDo, hToDo); 
 				removeNoise(ref slZoom, bytePointerSrc2, bytePointerSrc, srcBitmapByteStride2, wToDo, hToDo, 7, noiseLevel); 
 			}
 			makeSaturate(ref slZoom, bytePointerSrc2, srcBitmapByteStride2, wToDo, hToDo); 
@@ -707,7 +712,8 @@ namespace TorvoTix
 			target = source.Clone(
 				new Rectangle(0, 0, wSrc, hSrc), PixelFormat.Format24bppRgb); 
 			Bitmap bitmapTarget = new Bitmap(wSrc, hSrc, PixelFormat.Format24bppRgb); 
-			zoomPicture(ref bitmapSrc2, ref bitmapTarget, wSrc, hSrc); 
+			// Factors a half pixel over wSrc/wToDo and hSrc/hToDo, so the truncated size is exactly wSrc x hSrc.
+			zoomPicture(ref bitmapSrc2, ref bitmapTarget, (wSrc + 0.5) / wToDo, (hSrc + 0.5) / hToDo); 
 
 			bitmapDataSrc2 = null; 
 			bitmapDataSrc = null; 
@@ -1046,7 +1052,7 @@ namespace TorvoTix
 
 		
 		/// <summary>
-		/// Fills the centre 3x3 of the matrix. The centre is 1 and each neighbour is coeff/R, where
+		/// Fills the dimension x dimension matrix it reports. The centre is 1 and each neighbour is coeff/R, where
 		/// R is the squared distance from the centre, so edge neighbours get coeff and corners get
 		/// coeff/2. Positive sharpness gives 2*s and blurs; negative sharpness gives 0.15*s, which
 		/// has negative neighbours and sharpens. factor is the sum of the entries, so flat areas
@@ -1072,9 +1078,7 @@ namespace TorvoTix
 			}
 
 			int convMSize = 3; 
-			// With a coefficient above 0.3 a 5x5 size is reported, but the loop below only fills
-			// the 3x3 centred at index 1. The rest comes from whatever was in the shared matrix
-			// before.
+			// With a coefficient above 0.3 the matrix is 5x5.
 			if (convMultylayerCoeff > 0.30)
 				convMSize = 5; 
 
@@ -1089,8 +1093,8 @@ namespace TorvoTix
 			convMatrixToFill[convCenterIndex, convCenterIndex] = convCenter; 
 
 			int R;
-			for (int i=0; i < 3; i++)
-				for (int j = 0; j < 3; j++)
+			for (int i=0; i < convMSize; i++)
+				for (int j = 0; j < convMSize; j++)
 				{
 					R = (convCenterIndex-j)*(convCenterIndex-j)+(convCenterIndex-i)*(convCenterIndex-i);
 					if (R != 0)

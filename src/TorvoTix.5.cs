@@ -491,8 +491,7 @@ namespace TorvoTix
                         pen = new Pen(FromHue(xNow), widthOfLine);
                         break;
                     case (int)TypeOfColorDistribution.saturation:
-                        // Passing i as sat makes columns with i of 100 or more fully saturated.
-                        pen = new Pen(FromSaturation(i, i, 9), widthOfLine);
+                        pen = new Pen(FromSaturation(xNow, i, 9), widthOfLine);
                         break;
                 }
                 // The bar base is measured from width, not height; for a picture box that is not

@@ -664,7 +664,7 @@ namespace TorvoTix
             int diffR1 = pixelR - redSelect;
             int diffG1 = pixelG - greenSelect;
             int diffB1 = pixelB - blueSelect;
-            double diffRGB1 = Math.Sqrt(diffSS);
+            double diffRGB1 = Math.Sqrt(diffR1 * diffR1 + diffG1 * diffG1 + diffB1 * diffB1);
 
             double MultRGB = Math.Abs((1.0 - partOfJump) * diffRGB + partOfJump * sg1 * diffRGB1);
             if (MultRGB > sensHue) return false;
@@ -1112,7 +1112,7 @@ namespace TorvoTix
                 a.RemoveAt(0);
                 j = line.y + 1;
                 pJ.Y = line.y;
-                if (j < imH - 1)
+                if (j < imH)
                 {
                     p.Y = j;
                     for (i = line.b; i <= line.e; i++)

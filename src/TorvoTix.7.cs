@@ -603,6 +603,7 @@ namespace TorvoTix
             // The gap spinner is reset to 0 so that the merge below joins only runs that touch or
             // overlap.
             gapBetwenSelection.Value = 0;
+            gapSelectionPrev = 0;
             if (iP.X < 0 || iP.Y < 0 || iP.X >= initialBitmapRGB24.Width || iP.Y >= initialBitmapRGB24.Height)
             {
                 selectWholeBitmap(ref undoBitmap);
@@ -794,10 +795,9 @@ namespace TorvoTix
             if (l <= 0)
                 return;
 
-            // After merging, the runs are checked against undoBitmap and sorted again. Since l was
-            // read before the check, the sort covers that count.
+            // After merging, the runs are checked against undoBitmap and sorted again.
             validateSelection(ref undoBitmap, ref sel);
-            sel.Sort(0, l, LC);
+            sel.Sort(0, sel.Count, LC);
         }
         /// <summary>
         /// Merges are applied only when the gap grows. Already merged runs cannot be split again,
@@ -863,8 +863,8 @@ namespace TorvoTix
             int yMin = Math.Min(Math.Min(p1.Y, p2.Y), Math.Min(p3.Y, p4.Y));
             int yMax = Math.Max(Math.Max(p1.Y, p2.Y), Math.Max(p3.Y, p4.Y));
           
-            int hTarget = yMax - yMin ;
-            int wTarget = xMax - xMin ;
+            int hTarget = yMax - yMin + 1;
+            int wTarget = xMax - xMin + 1;
 
             // Creating the target here replaces the caller's reference. The byte copy below
             // assumes 3 bytes per pixel in both bitmaps.
@@ -1020,7 +1020,7 @@ namespace TorvoTix
                     {
                         if (oldBelong)
                         {
-                            hl.e = j;
+                            hl.e = j - 1;
                             zoomSelection.Add(hl);
                             oldBelong = false;
 

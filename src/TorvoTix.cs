@@ -523,7 +523,7 @@ namespace TorvoTix
 				OpenedFileName = OpenedFileName.Insert(indexOfLastDot, "_p");
 			
 			addNewPictureToArrayOfPictures(false,new Rectangle(0,0,0,0),-1);
-			
+			restoreInitial();
         }
 
 		/// <summary>
