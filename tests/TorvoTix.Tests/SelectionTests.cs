@@ -149,5 +149,94 @@ namespace TorvoTix.Tests
 				Assert.Equal(19, ((hLine)runs[0]).e);
 			}
 		}
+
+		[Fact]
+		public void SmartExpansionGrowsIntoSimilarColoursAndAcceptMakesItTheSelection()
+		{
+			using (Editor ed = new Editor())
+			{
+				ed.Open(ed.MakePicture("halo.png", 80, 80, Color.Gray, g =>
+				{
+					g.FillEllipse(new SolidBrush(Color.FromArgb(190, 0, 0)), 20, 20, 40, 40);
+					g.FillEllipse(Brushes.Red, 30, 30, 20, 20);
+				}));
+				ed.Get<TrackBar>("selectByHue").Value = 10;
+				ed.Get<TrackBar>("trackBarSelBrifgtness").Value = 5;
+				ed.Get<TrackBar>("trackBarEdgeSelection").Value = 0;
+				ed.ClickPicture(SelectionTab, 40, 40);
+				Assert.False(ed.IsSelected(40, 25));
+				ed.Get<TrackBar>("trackBarExpandSmart").Value = 100;
+				ed.Handler("linkLabel1_Click");
+				Assert.Contains(ed.Get<ArrayList>("exdpandedSelection").Cast<hLine>(), l => l.y == 25 && l.b <= 40 && 40 <= l.e);
+				Assert.False(ed.IsSelected(40, 25));
+				ed.Handler("linkLabelAccepExpandSmart_Click");
+				Assert.True(ed.IsSelected(40, 25));
+				Assert.False(ed.IsSelected(5, 5));
+			}
+		}
+
+		static void ClickHistogram(Editor ed, int x, int y)
+		{
+			ed.Call("pictureHistogram_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+		}
+
+		[Fact]
+		public void TheNamesOnTheHistogramSwitchItsType()
+		{
+			using (Editor ed = new Editor())
+			{
+				OpenDiscAndSquare(ed);
+				ed.ClickPicture(SelectionTab, 30, 40);
+				ListBox averages = ed.Get<ListBox>("listBoxColorAverage");
+				Assert.StartsWith("Red = 2", (string)averages.Items[5]);
+				Assert.Equal((int)TypeOfColorDistribution.hue, ed.Get<int>("typeOfHistogram"));
+				string[] names = { "red", "green", "blue", "hue", "brightness", "saturation" };
+				Point[] at = { new Point(15, 25), new Point(50, 25), new Point(90, 25), new Point(15, 10), new Point(60, 10), new Point(150, 10) };
+				for (int i = 0; i < names.Length; i++)
+				{
+					ClickHistogram(ed, at[i].X, at[i].Y);
+					Assert.Equal(names[i], ((TypeOfColorDistribution)ed.Get<int>("typeOfHistogram")).ToString());
+				}
+			}
+		}
+
+		[Fact]
+		public void SaturationBarsAreColouredByTheirBin()
+		{
+			using (Editor ed = new Editor())
+			{
+				ed.Open(ed.MakePicture("half.png", 40, 30, Color.FromArgb(191, 64, 64)));
+				ed.Get<TabControl>("tabControlsToModify").SelectedIndex = SelectionTab;
+				ClickHistogram(ed, 150, 10);
+				Bitmap h = (Bitmap)ed.Get<PictureBox>("pictureHistogram").Image;
+				Color background = Color.FromArgb(235, 245, 215);
+				int bars = 0;
+				for (int x = 15; x < h.Width - 10; x++)
+				{
+					Color c = h.GetPixel(x, h.Height - 20);
+					if (c.ToArgb() == background.ToArgb()) continue;
+					bars++;
+					Assert.True(System.Math.Min(c.R, System.Math.Min(c.G, c.B)) > 20, c.ToString());
+				}
+				Assert.True(bars > 0);
+			}
+		}
+
+		[Fact]
+		public void TheStandardIsComparedWithTheSelection()
+		{
+			using (Editor ed = new Editor())
+			{
+				OpenDiscAndSquare(ed);
+				ed.ClickPicture(SelectionTab, 30, 40);
+				ed.Handler("linkGetAsStandard_Click");
+				ed.Get<CheckBox>("checkBoxShowComparison").Checked = true;
+				ListBox comparison = ed.Get<ListBox>("listBoxComparison");
+				Assert.Equal("Hue = 100.0", (string)comparison.Items[1]);
+				ed.ClickPicture(SelectionTab, 80, 30);
+				Assert.True(ed.Get<double>("similarityHue") < 50);
+				Assert.NotEqual("Hue = 100.0", (string)comparison.Items[1]);
+			}
+		}
 	}
 }
