@@ -1,0 +1,79 @@
+using System.Collections;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace TorvoTix.Tests
+{
+	/// <summary>
+	/// Rotate and resize the picture.
+	/// </summary>
+	public class RotateResizeTests
+	{
+		// An arrow pointing right on white, 120x60: a black shaft and a red tip at the right end.
+		static void OpenArrow(Editor ed)
+		{
+			ed.Open(ed.MakePicture("arrow.png", 120, 60, Color.White, g =>
+			{
+				g.FillRectangle(Brushes.Black, 10, 25, 80, 10);
+				g.FillPolygon(Brushes.Red, new[] { new Point(90, 10), new Point(115, 30), new Point(90, 50) });
+			}));
+		}
+
+		[Fact]
+		public void AQuarterTurnClockwisePointsTheArrowDownAndAcceptStoresIt()
+		{
+			using (Editor ed = new Editor())
+			{
+				OpenArrow(ed);
+				ed.Handler("buttonRotateClockWise_Click");
+				Assert.Equal(new Size(60, 120), ed.Picture.Size);
+				Assert.Equal(255, ed.Picture.GetPixel(30, 105).R);
+				Assert.Equal(Color.Black.ToArgb(), ed.Picture.GetPixel(30, 50).ToArgb());
+				ed.Handler("buttonRotateInvert_Click");
+				ed.Handler("buttonRotateInvert_Click");
+				Assert.Equal(255, ed.Picture.GetPixel(30, 15).R);
+
+				ed.Get<TrackBar>("trackSizeRotate").Value = 1200;
+				ed.Handler("trackSizeRotate_Scroll");
+				Assert.True(ed.Picture.Width > 120 && ed.Picture.Height > 60);
+				Assert.Equal(Color.White.ToArgb(), ed.Picture.GetPixel(0, 0).ToArgb());
+
+				ed.Get<TrackBar>("trackSizeRotate").Value = 1800;
+				ed.Handler("trackSizeRotate_Scroll");
+				ed.Handler("buttonRotateAccept_Click");
+				Bitmap stored = (Bitmap)ed.Get<ArrayList>("undoBitmaps")[0];
+				Assert.Equal(new Size(60, 120), stored.Size);
+				Assert.Equal(60 * 120, ed.SelectedCount);
+				Assert.Equal(900, ed.Get<TrackBar>("trackSizeRotate").Value);
+				Assert.Equal(60m, ed.Get<NumericUpDown>("numericUpDownZoom").Value);
+			}
+		}
+
+		[Fact]
+		public void ResizeWithFixedRatioKeepsTheSelectionScaledAndAcceptStoresIt()
+		{
+			using (Editor ed = new Editor())
+			{
+				ed.Open(ed.MakePicture("square.png", 120, 60, Color.White, g => g.FillRectangle(Brushes.Blue, 40, 20, 40, 20)));
+				ed.ClickPicture(3, 50, 30);
+				ed.Get<NumericUpDown>("numericUpDownZoom").Value = 60;
+				Assert.Equal(30m, ed.Get<NumericUpDown>("numericUpDownH").Value);
+				ed.Handler("buttonZoomOut_Click");
+				Assert.Equal(new Size(60, 30), ed.Picture.Size);
+				ed.Handler("setZoom100_Click");
+				Assert.Equal(new Size(120, 60), ed.Picture.Size);
+
+				ed.Get<TrackBar>("trackBarZoom").Value = 50;
+				ed.Handler("trackBarZoom_Scroll");
+				ed.Get<CheckBox>("selectionIsZoomed").Checked = true;
+				ed.Handler("button1_Click");
+				Assert.Equal(new Size(60, 30), ((Bitmap)ed.Get<ArrayList>("undoBitmaps")[0]).Size);
+				hLine[] runs = ed.Selection.Cast<hLine>().ToArray();
+				Assert.Equal(10, runs.Length);
+				Assert.All(runs, l => Assert.True(l.y >= 10 && l.y < 20 && l.b == 20 && l.e == 39, l.y + ":" + l.b + "-" + l.e));
+			}
+		}
+	}
+}
