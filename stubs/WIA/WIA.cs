@@ -121,11 +121,14 @@ namespace WIA
 				{
 					double kx = (double)page.Width * 1000 / bedWidth / value(hRes);
 					double ky = (double)page.Height * 1000 / bedHeight / value(vRes);
+					// The area of the page, in whole page pixels, stretched over the scan.
+					Rectangle area = Rectangle.FromLTRB((int)(value(xStart) * kx), (int)(value(yStart) * ky),
+						(int)Math.Ceiling((value(xStart) + w) * kx), (int)Math.Ceiling((value(yStart) + h) * ky));
+					area.Intersect(new Rectangle(0, 0, page.Width, page.Height));
 					g.InterpolationMode = InterpolationMode.NearestNeighbor;
 					g.PixelOffsetMode = PixelOffsetMode.Half;
-					g.DrawImage(page, new Rectangle(0, 0, w, h),
-						new RectangleF((float)(value(xStart) * kx), (float)(value(yStart) * ky), (float)(w * kx), (float)(h * ky)),
-						GraphicsUnit.Pixel);
+					using (Bitmap part = page.Clone(area, page.PixelFormat))
+						g.DrawImage(part, new Rectangle(0, 0, w, h));
 				}
 			}
 			return result;
