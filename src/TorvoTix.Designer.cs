@@ -1096,7 +1096,7 @@ namespace TorvoTix
 			this.listBoxColorAverage.Name = "listBoxColorAverage";
 			this.listBoxColorAverage.Items.AddRange(new object[] {
 				"Average (standard deviation)", "", "", "", "", "", "", ""});
-			this.listBoxColorAverage.Size = new System.Drawing.Size(304, 110);
+			this.listBoxColorAverage.Size = new System.Drawing.Size(304, 125);
 			this.listBoxColorAverage.TabIndex = 56;
 			// 
 			// groupBoxStandard
