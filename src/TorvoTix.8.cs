@@ -20,7 +20,7 @@ namespace TorvoTix
 		private long[] redDistr = new long[256], greenDistr = new long[256], blueDistr = new long[256], brightDistr = new long[256],
 			brightDistrForEnchantment = new long[256], hueDistr = new long[360], saturationDistr = new long[100];
 		private long[] redDistrStandard = new long[256], greenDistrStandard = new long[256], blueDistrStandard = new long[256],
-			brightDistrStandard = new long[256], brightDistrForEnchantmentStandard = new long[256], hueDistrStandard = new long[360],
+			brightDistrStandard = new long[256], hueDistrStandard = new long[360],
 			saturationDistrStandard = new long[100];
 		private double avRedSel, avGreenSel, avBlueSel, avBrightSel, avHueSel, avSaturationSel;
 		private double stDevRedSel, stDevGreenSel, stDevBlueSel, stDevBrightSel, stDevHueSel, stDevSaturationSel;

@@ -44,11 +44,7 @@ namespace TorvoTix.Tests
 		{
 			using (Editor ed = new Editor())
 			{
-				ed.Open(ed.MakePicture("shapes.png", 120, 80, Color.Gray, g =>
-				{
-					g.FillEllipse(Brushes.Red, 15, 25, 30, 30);
-					g.FillRectangle(Brushes.Blue, 70, 20, 30, 30);
-				}));
+				SelectionTests.OpenDiscAndSquare(ed);
 				ed.ClickPicture(3, 30, 40);
 				ed.Handler("linkLabelMakeGrey_Click");
 				Color disc = ed.Picture.GetPixel(30, 40);

@@ -14,7 +14,7 @@ namespace TorvoTix.Tests
 		const int SelectionTab = 3;
 
 		// A red disc around (30, 40) and a blue square 70..99 x 20..49 on grey.
-		static void OpenDiscAndSquare(Editor ed)
+		internal static void OpenDiscAndSquare(Editor ed)
 		{
 			ed.Open(ed.MakePicture("shapes.png", 120, 80, Color.Gray, g =>
 			{
