@@ -1084,6 +1084,7 @@ namespace TorvoTix
 			// 
 			// pictureHistogram
 			// 
+			this.pictureHistogram.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.pictureHistogram.Location = new System.Drawing.Point(3, 390);
 			this.pictureHistogram.Name = "pictureHistogram";
 			this.pictureHistogram.Size = new System.Drawing.Size(304, 304);
@@ -1158,6 +1159,7 @@ namespace TorvoTix
 			// 
 			// pictureColor
 			// 
+			this.pictureColor.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.pictureColor.Location = new System.Drawing.Point(0, 0);
 			this.pictureColor.Name = "pictureColor";
 			this.pictureColor.Size = new System.Drawing.Size(315, 315);
