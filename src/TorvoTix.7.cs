@@ -934,8 +934,7 @@ namespace TorvoTix
             Graphics gg = Graphics.FromImage(target);  //bcz for graphic zoomed and initial photo has getting Graphics from the different objects
             Rectangle desRects = new Rectangle(0, 0, thisWidth, thisHeigth);
 
-            gg.DrawImage(source, desRects, 0, 0, (source).Width, (source).Height,
-                              GraphicsUnit.Pixel);
+            gg.DrawImage(source, desRects);
             gg.Dispose();
 
             Cursor.Current = Cursors.Default;
@@ -980,7 +979,7 @@ namespace TorvoTix
             Graphics gg2 = Graphics.FromImage(tempBitmap2);  //bcz for graphic zoomed and initial photo has getting Graphics from the different objects
             Rectangle desRects = new Rectangle(0, 0, wt, ht);
 
-            gg2.DrawImage(tempBitmap, desRects, 0, 0, w, h, GraphicsUnit.Pixel);
+            gg2.DrawImage(tempBitmap, desRects);
             gg2.Dispose();
             gg.Dispose();
             Cursor.Current = Cursors.Default;

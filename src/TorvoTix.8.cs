@@ -46,6 +46,8 @@ namespace TorvoTix
 			itIsSmartEnchantment;
 		// Set by setVector: the next press and release on the picture give the gradient's vector.
 		private bool vectorIsBeingSet;
+		// Set while one size box follows the other with "Fixed ratio", so that it does not set it back.
+		private bool sizeIsKeptInRatio;
 		private string OpenedFileName = "", directory = Directory.GetCurrentDirectory();
 		private char[] dotChar = new char[1];
 		private double[,] globalConvMatrix = new double[5, 5];
@@ -408,12 +410,14 @@ namespace TorvoTix
 
 		private void buttonRotateClockWise_Click(object sender, EventArgs e)
 		{
+			if (!pictureIsOpen) return;
 			angleToRotate += Math.PI / 2;
 			rotateShownPicture();
 		}
 
 		private void buttonRotateInvert_Click(object sender, EventArgs e)
 		{
+			if (!pictureIsOpen) return;
 			angleToRotate -= Math.PI / 2;
 			rotateShownPicture();
 		}
@@ -437,8 +441,18 @@ namespace TorvoTix
 
 		private void numericUpDownZoom_ValueChanged(object sender, EventArgs e)
 		{
-			if (!checkBoxFixedRatio.Checked || !pictureIsOpen) return;
+			if (!checkBoxFixedRatio.Checked || !pictureIsOpen || sizeIsKeptInRatio) return;
+			sizeIsKeptInRatio = true;
 			numericUpDownH.Value = Math.Max(1, (int)Math.Round(numericUpDownZoom.Value * undoBitmap.Height / undoBitmap.Width));
+			sizeIsKeptInRatio = false;
+		}
+
+		private void numericUpDownH_ValueChanged(object sender, EventArgs e)
+		{
+			if (!checkBoxFixedRatio.Checked || !pictureIsOpen || sizeIsKeptInRatio) return;
+			sizeIsKeptInRatio = true;
+			numericUpDownZoom.Value = Math.Max(1, (int)Math.Round(numericUpDownH.Value * undoBitmap.Width / undoBitmap.Height));
+			sizeIsKeptInRatio = false;
 		}
 
 		private void trackBarZoom_Scroll(object sender, EventArgs e)

@@ -716,6 +716,7 @@ namespace TorvoTix
 			this.numericUpDownH.Value = 100;
 			this.numericUpDownH.Size = new System.Drawing.Size(70, 20);
 			this.numericUpDownH.TabIndex = 21;
+			this.numericUpDownH.ValueChanged += new System.EventHandler(this.numericUpDownH_ValueChanged);
 			// 
 			// checkBoxFixedRatio
 			// 

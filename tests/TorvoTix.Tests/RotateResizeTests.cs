@@ -75,5 +75,45 @@ namespace TorvoTix.Tests
 				Assert.All(runs, l => Assert.True(l.y >= 10 && l.y < 20 && l.b == 20 && l.e == 39, l.y + ":" + l.b + "-" + l.e));
 			}
 		}
+
+		// A magenta square 60..89 x 45..74 on white, 150x120.
+		static void OpenMagentaSquare(Editor ed)
+		{
+			ed.Open(ed.MakePicture("magenta.png", 150, 120, Color.White, g => g.FillRectangle(Brushes.Magenta, 60, 45, 30, 30)));
+		}
+
+		[Fact]
+		public void ResizeOfOneSideStretchesThePictureAndTheKeptSelection()
+		{
+			using (Editor ed = new Editor())
+			{
+				OpenMagentaSquare(ed);
+				ed.ClickPicture(3, 75, 60);
+				ed.Get<CheckBox>("checkBoxFixedRatio").Checked = false;
+				ed.Get<NumericUpDown>("numericUpDownZoom").Value = 75;
+				ed.Get<CheckBox>("selectionIsZoomed").Checked = true;
+				ed.Handler("button1_Click");
+				Bitmap stored = (Bitmap)ed.Get<ArrayList>("undoBitmaps")[0];
+				Assert.Equal(new Size(75, 120), stored.Size);
+				Assert.Equal(Color.Magenta.ToArgb(), stored.GetPixel(37, 60).ToArgb());
+				Assert.True(ed.IsSelected(37, 60) && !ed.IsSelected(20, 60));
+			}
+		}
+
+		[Fact]
+		public void WithFixedRatioATypedSideSetsTheOtherOnce()
+		{
+			using (Editor ed = new Editor())
+			{
+				OpenMagentaSquare(ed);
+				NumericUpDown width = ed.Get<NumericUpDown>("numericUpDownZoom"), height = ed.Get<NumericUpDown>("numericUpDownH");
+				height.Value = 60;
+				Assert.Equal(75m, width.Value);
+				// 77 gives a height of 62, from which the width would round back to 78.
+				width.Value = 77;
+				Assert.Equal(62m, height.Value);
+				Assert.Equal(77m, width.Value);
+			}
+		}
 	}
 }
