@@ -521,8 +521,8 @@ namespace TorvoTix
 		}
 
 		/// <summary>
-		/// Saves every frame to its own path. It leaves indexOfBitmapsArray on the last frame,
-		/// whose file SavePicture read back.
+		/// Saves every frame to its own path, then makes the last frame active, as a click on its
+		/// thumbnail does.
 		/// </summary>
 		public void SaveAll_do()
 		{
@@ -537,6 +537,7 @@ namespace TorvoTix
 				indexOfBitmapsArray++; 
 			}
 			indexOfBitmapsArray = numberOfBitmapsInArray - 1;
+			workingPicture_ClickOnIndex(indexOfBitmapsArray);
 		}
 		
 		private void menuItemSaveAll_Click(object sender, System.EventArgs e)
@@ -552,6 +553,7 @@ namespace TorvoTix
 				indexOfBitmapsArray++; 
 			}
 			indexOfBitmapsArray = numberOfBitmapsInArray - 1;
+			workingPicture_ClickOnIndex(indexOfBitmapsArray);
 		}
 		private void toolBarMain_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{ 

@@ -132,11 +132,17 @@ namespace TorvoTix.Tests
 				string blue = ed.MakePicture("blue.bmp", 60, 40, Color.Blue, null, ImageFormat.Bmp);
 				ed.Open(red);
 				ed.Open(blue);
+				ed.Set("indexOfBitmapsArray", 0);
+				ed.Call("workingPicture_ClickOnIndex", 0);
 				File.Delete(red);
 				File.Delete(blue);
 				ed.Handler("menuItemSaveAll_Click");
 				Assert.True(File.Exists(red) && File.Exists(blue));
 				Assert.Equal(1, ed.Active);
+				Assert.EndsWith("blue.bmp", ed.Form.Text);
+				Bitmap strip = (Bitmap)ed.Get<PictureBox>("workingPicture").Image;
+				Assert.Equal(Color.Red.ToArgb(), strip.GetPixel(strip.Width - 1, strip.Height / 2).ToArgb());
+				Assert.Equal(Color.Green.ToArgb(), strip.GetPixel(0, strip.Height / 2).ToArgb());
 
 				// Accept and Save still act on the last version.
 				Release(ed, "brightnessBar", 200);
