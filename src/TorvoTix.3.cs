@@ -983,19 +983,19 @@ namespace TorvoTix
             avBrightSel *= n1;
             avHueSel *= n1;
             avSaturationSel *= n1;
-            // This is the variance as E[x²] - mean², floored by nothing. Rounding can make it
-            // slightly negative, and Sqrt then gives NaN.
-            stDevRedSel = Math.Sqrt(n1 * (stDevRedSel - (float)nPoints * avRedSel * avRedSel));
-            stDevGreenSel = Math.Sqrt(n1 * (stDevGreenSel - (float)nPoints * avGreenSel * avGreenSel));
-            stDevBlueSel = Math.Sqrt(n1 * (stDevBlueSel - (float)nPoints * avBlueSel * avBlueSel));
-            stDevBrightSel = Math.Sqrt(n1 * (stDevBrightSel - (float)nPoints * avBrightSel * avBrightSel));
-            stDevHueSel = Math.Sqrt(n1 * (stDevHueSel - (float)nPoints * avHueSel * avHueSel));
-            stDevSaturationSel = Math.Sqrt(n1 * (stDevSaturationSel - (float)nPoints * avSaturationSel * avSaturationSel));
+            // This is the variance as E[x²] - mean². Rounding can make it slightly negative, so it
+            // is floored at 0 before the square root.
+            stDevRedSel = Math.Sqrt(Math.Max(0, n1 * (stDevRedSel - (float)nPoints * avRedSel * avRedSel)));
+            stDevGreenSel = Math.Sqrt(Math.Max(0, n1 * (stDevGreenSel - (float)nPoints * avGreenSel * avGreenSel)));
+            stDevBlueSel = Math.Sqrt(Math.Max(0, n1 * (stDevBlueSel - (float)nPoints * avBlueSel * avBlueSel)));
+            stDevBrightSel = Math.Sqrt(Math.Max(0, n1 * (stDevBrightSel - (float)nPoints * avBrightSel * avBrightSel)));
+            stDevHueSel = Math.Sqrt(Math.Max(0, n1 * (stDevHueSel - (float)nPoints * avHueSel * avHueSel)));
+            stDevSaturationSel = Math.Sqrt(Math.Max(0, n1 * (stDevSaturationSel - (float)nPoints * avSaturationSel * avSaturationSel)));
 
             cosh1 *= n1;
             sinh1 *= n1;
-            cosh2 = Math.Sqrt(n1 * (cosh2 - (float)nPoints * cosh1 * cosh1));
-            sinh2 = Math.Sqrt(n1 * (sinh2 - (float)nPoints * sinh1 * sinh1));
+            cosh2 = Math.Sqrt(Math.Max(0, n1 * (cosh2 - (float)nPoints * cosh1 * cosh1)));
+            sinh2 = Math.Sqrt(Math.Max(0, n1 * (sinh2 - (float)nPoints * sinh1 * sinh1)));
 
             // If either the cos or sin mean is exactly 0 the average hue is set to 0, even when
             // the other component is non-zero.

@@ -175,6 +175,20 @@ namespace TorvoTix.Tests
 			}
 		}
 
+		[Fact]
+		public void AOneColourSelectionHasNoDeviation()
+		{
+			using (Editor ed = new Editor())
+			{
+				ed.Open(ed.MakePicture("green.png", 120, 80, Color.Gray, g => g.FillRectangle(new SolidBrush(Color.FromArgb(30, 200, 60)), 10, 10, 100, 60)));
+				ed.ClickPicture(SelectionTab, 50, 40);
+				ListBox averages = ed.Get<ListBox>("listBoxColorAverage");
+				Assert.Equal("for 6000 pixels of selected area(s)", (string)averages.Items[1]);
+				for (int i = 2; i < 8; i++)
+					Assert.EndsWith("  (0.0)", (string)averages.Items[i]);
+			}
+		}
+
 		static void ClickHistogram(Editor ed, int x, int y)
 		{
 			ed.Call("pictureHistogram_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
