@@ -83,8 +83,16 @@ namespace TorvoTix
 		/// </summary>
 		private void openPictureFromFile(string fileName)
 		{
+			string previousFileName = OpenedFileName;
 			OpenedFileName = fileName;
-			openBitmap();
+			// A file that is no picture is told to the user; the active version keeps its name.
+			try { openBitmap(); }
+			catch (ArgumentException)
+			{
+				OpenedFileName = previousFileName;
+				MessageBox.Show("The file " + fileName + " is not a picture that can be opened.");
+				return;
+			}
 
 			// A load that produced an empty image is not added to the list of versions.
 			if(initialBitmapRGB24.Width <= 0 || initialBitmapRGB24.Height <= 0) return;

@@ -250,10 +250,11 @@ namespace TorvoTix
 			if(OpenedFileName =="") return;
 			if(myStream != null) myStream.Close();
 
-			// The stream is kept open in myStream and closed on the next open. OpenOrCreate with
-			// ReadWrite sharing lets the file stay in use while the bitmap reads from it.
+			// The stream is kept open in myStream and closed on the next open. It only reads, so
+			// read-only files open too, and ReadWrite sharing lets the file stay in use while the
+			// bitmap reads from it.
 			myStream = new FileStream(OpenedFileName,FileMode.OpenOrCreate,
-				FileAccess.ReadWrite,FileShare.ReadWrite);
+				FileAccess.Read,FileShare.ReadWrite);
 			initialBitmap = new Bitmap(myStream);
 
 			initialBitmapRGB24 = initialBitmap.Clone(new Rectangle(0, 0, initialBitmap.Width, initialBitmap.Height), PixelFormat.Format24bppRgb);
@@ -353,7 +354,7 @@ namespace TorvoTix
 
 
 		/// <summary>
-		/// Makes the last version in undoBitmaps the current image and redraws the working strip.
+		/// Makes the active version in undoBitmaps the current image and redraws the working strip.
 		/// </summary>
 		private void updateSituationAtWorkingBitmap()
 		{
@@ -365,7 +366,7 @@ namespace TorvoTix
 
 			Bitmap thumbnailImage2 = new Bitmap(initialBitmapRGB24.Width,initialBitmapRGB24.Height,PixelFormat.Format24bppRgb);
 		
-			initialBitmapRGB24 = (Bitmap)undoBitmaps[numberOfBitmapsInArray -1];
+			initialBitmapRGB24 = (Bitmap)undoBitmaps[indexOfBitmapsArray];
 
 			if(initialBitmapRGB24.Width <= 0 || initialBitmapRGB24.Height  <= 0) return;
 

@@ -82,6 +82,29 @@ namespace TorvoTix.Tests
 			Call("mainPicture_Click", p, EventArgs.Empty);
 		}
 
+		/// <summary>
+		/// Runs act and closes each message box that it shows; gives how many there were.
+		/// </summary>
+		public static int AnswerMessageBoxes(Action act)
+		{
+			int shown = 0;
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 100;
+				timer.Tick += (sender, e) =>
+				{
+					foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+					{
+						shown++;
+						f.Close();
+					}
+				};
+				timer.Start();
+				act();
+			}
+			return shown;
+		}
+
 		public Point ToControl(int x, int y)
 		{
 			Point m = Get<Point>("marginMain");

@@ -70,12 +70,20 @@ namespace TorvoTix.Tests
 			using (Editor ed = new Editor())
 			{
 				ed.Open(ed.MakePicture("red.png", 60, 40, Color.Red));
+				ed.Open(ed.MakePicture("lime.png", 60, 40, Color.Lime));
 				ed.Open(ed.MakePicture("blue.png", 60, 40, Color.Blue));
-				Toolbar(ed, 5);
-				Assert.Equal(1, ed.Versions);
-				Assert.Equal(0, ed.Active);
-				Assert.EndsWith("red.png", ed.Form.Text);
-				Assert.Equal(255, ed.Picture.GetPixel(5, 5).R);
+				// Taken from the front, the next version is shown and worked on; taken off the
+				// end, the one before it.
+				foreach (int removed in new[] { 0, 1 })
+				{
+					ed.Set("indexOfBitmapsArray", removed);
+					ed.Call("workingPicture_ClickOnIndex", removed);
+					Toolbar(ed, 5);
+					Assert.Equal(2 - removed, ed.Versions);
+					Assert.Equal(0, ed.Active);
+					Assert.EndsWith("lime.png", ed.Form.Text);
+					Assert.Equal(Color.Lime.ToArgb(), ed.Picture.GetPixel(5, 5).ToArgb());
+				}
 			}
 		}
 
