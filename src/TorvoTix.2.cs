@@ -107,6 +107,8 @@ namespace TorvoTix
 			// a zero dimension.
 			if (wholeSizeCadrs.Width <= 0 || wholeSizeCadrs.Height <= 0)
 				return; 
+			if (undoWorkingBitmap != null)
+				undoWorkingBitmap.Dispose(); 
 			undoWorkingBitmap = new Bitmap(wholeSizeCadrs.Width, wholeSizeCadrs.Height, PixelFormat.Format24bppRgb);  
 
 			int prevOfset = 0; 

@@ -309,13 +309,13 @@ namespace TorvoTix
             k10 =0;
             // k0 is the stretch that would carry endLight up to 255. Example: mean 100 and
             // endLight 200 give k0 = 155/100 = 1.55. When endLight equals the mean the divisor is
-            // 0.
+            // 0, and the factor stays x0 above the mean.
             if (endLight < k1) k0 = (k1 - avrBright) / (double)(endLight - avrBright);
             else k0 = 1;
 
             // Above the mean, the factor grows in a straight line from x0 at the mean to x0*k0 at
             // endLight, and keeps rising past it up to bin 254.
-            k = k0 - 1.0; k2 = (double)(endLight - avrBright); k20 = k / k2;
+            k = k0 - 1.0; k2 = (double)(endLight - avrBright); k20 = k2 != 0 ? k / k2 : 0;
             for (i0 = (int)avrBright; i0 < 255; i0++)
             {
                 x1 = 1 + k20 * (i0 - avrBright);
@@ -327,8 +327,9 @@ namespace TorvoTix
             else k1 = 1;
 
             // Below the mean, the factor falls in a straight line from x0 at the mean toward the
-            // dark end. At i0 = 0 it is x0*(1 - (1-k1)*mean/(mean-endDark)).
-            k = 1 - k1; k2 = (double)(endDark - avrBright); k20 = k / k2;
+            // dark end. At i0 = 0 it is x0*(1 - (1-k1)*mean/(mean-endDark)); when endDark equals
+            // the mean it stays x0.
+            k = 1 - k1; k2 = (double)(endDark - avrBright); k20 = k2 != 0 ? k / k2 : 0;
             for (i0 = 0; i0 < (int)avrBright; i0++)
             {
                 x1 = 1 - k20 * (avrBright - i0);
@@ -399,8 +400,8 @@ namespace TorvoTix
             // gain. A limit of 0.5 gives gain 2. A limit of 0.1 gives 10, which is damped to 2 +
             // 0.25*8 = 4.
             double muchSaturatedLimit = statSaturation.valueWhenPartOfPointAreMore(2 * borderParts);
-            // If no pixel in that fraction has any saturation, the limit is 0 and the gain becomes
-            // infinity; S is then capped to 1 below.
+            // statOfValue gives the top of a bin, so with any pixel the limit is at least 0.001
+            // and the gain stays finite; S is then capped to 1 below.
             double saturationMuchPart = 1 / muchSaturatedLimit; //когда 0.1 - очень размытое, 1 - почти без изменений
             if (saturationMuchPart > 2) saturationMuchPart = 2.0 + 0.25 * (saturationMuchPart - 2);
 
@@ -437,9 +438,9 @@ namespace TorvoTix
                     b1 = *(p + j + 0);
                     b3 = *(p + j + 2);
                     convertFromRGB_to_HSL(b3, b2, b1, ref H, ref S, ref L);
-                    // A pixel exactly at lowerLimit or upperLimit matches neither branch and keeps
-                    // the lightness from the previous pixel, which starts at 0.5.
-                    if (L > lowerLimit && L < upperLimit)
+                    // A pixel exactly at lowerLimit or upperLimit takes the middle mapping, which
+                    // meets the outer ones there.
+                    if (L >= lowerLimit && L <= upperLimit)
                     {
                         lightness = borderParts + (L - lowerLimit) * Li3;
                     }
@@ -586,8 +587,7 @@ namespace TorvoTix
                 xmx = b;
                 cv = 2;
             }
-            // L is in 0..1. S uses the HSL formula with 512 in place of 2*255, so white-ish
-            // colours come out slightly differently from the usual 510.
+            // L is in 0..1, and S uses the usual HSL formula.
             L = 0.5 * (xmx + xmn) / 255.0;
             double delta = xmx - xmn;
             if (xmx == xmn)
@@ -597,7 +597,7 @@ namespace TorvoTix
                 return;
             }
             if (L < 0.5) S = delta / (xmx + xmn);
-            else S = delta / (512 - xmx - xmn);
+            else S = delta / (510 - xmx - xmn);
 
             switch (cv)
             {
@@ -697,7 +697,7 @@ namespace TorvoTix
                 g = secureByteInterval(g1);
                 b = secureByteInterval(b1);
                 _k = (r + g + b);
-                _l = _k / brightness;
+                _l = _k / k1;
                 c++;
             } while ((_l < 0.98) && (c < 5));
         }

@@ -572,8 +572,9 @@ namespace TorvoTix {
 						}
 						myAverage = (long)(myAverage / (double)(howMany));
 						myStDev = 0;
-						// howMany is not reset before this pass, so it keeps the count from the
-						// mean pass and the divisor is about twice the number of counted pixels.
+						// howMany counts again for this pass, so the divisor is the number of
+						// counted pixels.
+						howMany = 0;
 						for (int i = 0; i < sl.Count; i++) {
 							hLine t = (hLine)sl[i];
 							if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
