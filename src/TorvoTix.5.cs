@@ -227,13 +227,15 @@ namespace TorvoTix
             if (initialBitmapRGB24 == null) { return; }
             int i = 0, j = 0;
             int width = pictureHistogram.Width, height = pictureHistogram.Height;
+            if (histogramBitmap != null) histogramBitmap.Dispose();
             histogramBitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb);
             // Recomputes the distributions, averages and maxima for the current selection; the
             // texts and bars below read those fields.
             createDistributionArrayForSelectedArea(ref selection);
 
             Graphics graphics = Graphics.FromImage(histogramBitmap);
-            graphics.FillRectangle(new SolidBrush(Color.PowderBlue), -1, -1, width + 1, height + 1);
+            using (SolidBrush powderBlue = new SolidBrush(Color.PowderBlue))
+                graphics.FillRectangle(powderBlue, -1, -1, width + 1, height + 1);
             Font font;
             int xBegin = 15, xEnd = 10, yBegin = 40, yEnd = 15;
             int xNow, n = 256; /* n - number of elements in the distr array to be drawn */
@@ -323,7 +325,8 @@ namespace TorvoTix
 
 
             int wB = 3; /* border of the white rectangle */
-            graphics.FillRectangle(new SolidBrush(Color.FromArgb(235, 245, 215)), -2 + xBegin, -2 + yBegin, width_1 + wB + 1, heigh_1 + wB + 1);
+            using (SolidBrush frame = new SolidBrush(Color.FromArgb(235, 245, 215)))
+                graphics.FillRectangle(frame, -2 + xBegin, -2 + yBegin, width_1 + wB + 1, heigh_1 + wB + 1);
 
             // Both bar sets share one vertical scale so the selection and the reference stay
             // comparable.
@@ -494,16 +497,16 @@ namespace TorvoTix
                         pen = new Pen(FromSaturation(xNow, i, 9), widthOfLine);
                         break;
                 }
-                // The bar base is measured from width, not height; for a picture box that is not
-                // square the bars start at a different row than the frame drawn above.
-                graphics.DrawLine(pen, xBegin + i, width - yEnd, xBegin + i, width - yEnd - num);
+                // The bar base is the bottom of the frame drawn above.
+                graphics.DrawLine(pen, xBegin + i, height - yEnd, xBegin + i, height - yEnd - num);
                 if (checkBoxShowComparison.Checked)
                 {
                     // pen2 is drawn half-transparent over the selection bar so both stay visible.
-                    graphics.DrawLine(pen2, xBegin + i, width - yEnd, xBegin + i, width - yEnd - num2);
+                    graphics.DrawLine(pen2, xBegin + i, height - yEnd, xBegin + i, height - yEnd - num2);
                 }
                 pen.Dispose();
             }
+            pen2.Dispose();
 
             graphics.Dispose();
             pictureHistogram.Image = histogramBitmap;
@@ -518,6 +521,7 @@ namespace TorvoTix
         private unsafe void updateColorSelectionBitmap_Prev()
         {
             int i, j, jW, k;
+            if (colorSelectionBitmap != null) colorSelectionBitmap.Dispose();
             colorSelectionBitmap = new Bitmap(pictureColor.Width, pictureColor.Height, PixelFormat.Format24bppRgb);
             BitmapData bd = colorSelectionBitmap.LockBits(new Rectangle(0, 0, colorSelectionBitmap.Width, colorSelectionBitmap.Height), ImageLockMode.ReadWrite, colorSelectionBitmap.PixelFormat);
             Size s = new Size(colorSelectionBitmap.Width, colorSelectionBitmap.Height);

@@ -19,7 +19,9 @@ namespace TorvoTix
         {
             // The bitmap is rebuilt on every call at the control's current size, so it always
             // matches pictureColor after a resize. Format24bppRgb stores each pixel as three bytes
-            // in B, G, R order.
+            // in B, G, R order. The previous bitmap is freed first.
+            if (colorSelectionBitmap != null)
+                colorSelectionBitmap.Dispose();
             colorSelectionBitmap = new Bitmap(pictureColor.Width, pictureColor.Height, PixelFormat.Format24bppRgb);
             BitmapData bmd = null;
             // Pixels are written through the raw pointer below, so the bits stay locked until
@@ -1028,8 +1030,7 @@ namespace TorvoTix
                 line = (hLine)a[0];
                 a.RemoveAt(0);
                 j = line.y + 1;
-                // Because of the < imH - 1 test, the fill never enters the last image row.
-                if (j < imH - 1)
+                if (j < imH)
                 {
                     p.Y = j;
                     for (i = line.b; i <= line.e; i++)

@@ -33,9 +33,9 @@ namespace TorvoTix
             }
             //remove selections, which are already included into other ones
             compareLines LC = new compareLines();
-            sel.Sort(0, exdpandedSelection.Count, LC);
-            cleanUpSelection(ref exdpandedSelection, 0);
-            exdpandedSelection.Sort(0, exdpandedSelection.Count, LC);
+            sel.Sort(0, sel.Count, LC);
+            cleanUpSelection(ref sel, 0);
+            sel.Sort(0, sel.Count, LC);
             // Queue of runs still to be searched. It starts as a copy of the selection, and every
             // run found later is appended to it.
             ArrayList initialSelected = new ArrayList();
@@ -58,7 +58,7 @@ namespace TorvoTix
                 
                 i = temp1.y + 1; //search above given line
                 lpi.Y = temp1.y;
-                if (i < h - 1)
+                if (i < h)
                 {
                     lpExpand.Y = i;
                     for (j = temp1.b; j <= temp1.e; j++)
@@ -188,6 +188,9 @@ namespace TorvoTix
                 return;
             // The byte loops below step 3 bytes per pixel, so they assume a 24-bit pixel format.
             // Any other format would be read out of step.
+            // The bitmap that temp held before is freed, since temp now takes the copy.
+            if (temp != null)
+                temp.Dispose();
             temp = source.Clone(new Rectangle(0, 0, w, h), source.PixelFormat);
             BitmapData dataBitmap = temp.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.ReadWrite, temp.PixelFormat);
             int septh = dataBitmap.Stride;
@@ -433,7 +436,7 @@ namespace TorvoTix
                                     if (hlnext.b <= hl.e && hlnext.b >= hl.b)
                                     {
                                         hlnext2 = (hLine)sel[m - 1];
-                                        if (hlnext2.y > j - 1)
+                                        if (hlnext2.y < j - 1)
                                             break;
                                         else if (hlnext2.e <= hl.e && hlnext2.e >= hl.b)
                                         {
@@ -556,7 +559,7 @@ namespace TorvoTix
                         if (hlnext2.b <= hl.e && hlnext2.b >= hl.b)
                         {
                             hLine hlnext = (hLine)sel[n - 1];
-                            if (hlnext.y > i - 1)
+                            if (hlnext.y < i - 1)
                                 break;
                             else if (hlnext.e <= hl.e && hlnext.e >= hl.b)
                             {
@@ -658,6 +661,7 @@ namespace TorvoTix
                 g.DrawImage(clipBitmap, rectMy, 0, 0,
                     clipBitmap.Width, clipBitmap.Height, GraphicsUnit.Pixel, transAttributes);
                 g.Dispose();
+                transAttributes.Dispose();
 
                 // Only undoBitmap is drawn on. The displayed bitmap is rebuilt from it at the
                 // picture box's aspect ratio.
@@ -829,7 +833,7 @@ namespace TorvoTix
         }
         /// <summary>
         /// Builds a new bitmap that holds the whole rotated picture. Each target pixel is filled by
-        /// mapping it back into the source, so the result has no holes.
+        /// mapping it back into the source with the inverse turn, so the result has no holes.
         /// </summary>
         private void rotatePictureAroundPointAroundPointByAngle(ref Bitmap source, ref Bitmap target, Point pointAround, double angleToRotate)
         {
@@ -839,6 +843,7 @@ namespace TorvoTix
                 return;
             double sinTeta = Math.Sin(angleToRotate);
             double cosTeta = Math.Cos(angleToRotate);
+            double sinBack = -sinTeta;
 
             int yOut, xOut, xSour = 0, ySour = 0,xg,yg, xres = 0, yres = 0;
 
@@ -890,7 +895,7 @@ namespace TorvoTix
                     {
                         int i = yOut + yMin;
                         int j = xOut + xMin;
-                        rotatePoint(xc, yc, ref j, ref i, ref xSour, ref ySour, ref sinTeta, ref cosTeta);
+                        rotatePoint(xc, yc, ref j, ref i, ref xSour, ref ySour, ref sinBack, ref cosTeta);
                         int k2 = ySour * septhSource;
                         int ind = k + xOut * 3;
                         int ind2 = k2 + 3 * xSour;
@@ -961,7 +966,8 @@ namespace TorvoTix
             Cursor.Current = Cursors.WaitCursor;
             Bitmap tempBitmap = new Bitmap(w, h, source.PixelFormat);  //make same size as source
             Graphics gg = Graphics.FromImage(tempBitmap);
-            gg.FillRectangle(new SolidBrush(Color.FromArgb(255,255,255)), 0, 0, w,h);
+            using (SolidBrush white = new SolidBrush(Color.FromArgb(255,255,255)))
+                gg.FillRectangle(white, 0, 0, w,h);
             hLine hl = new hLine();
             int i = 0,j=0;
             Color cl = Color.FromArgb(0, 0, 0); ;
@@ -982,6 +988,7 @@ namespace TorvoTix
             gg2.DrawImage(tempBitmap, desRects);
             gg2.Dispose();
             gg.Dispose();
+            tempBitmap.Dispose();
             Cursor.Current = Cursors.Default;
 
             zoomSelection.Clear();

@@ -399,7 +399,7 @@ namespace TorvoTix
 		}
 
 		/// <summary>
-		/// Shows the untouched version turned by angleToRotate, clockwise for a positive angle.
+		/// Shows the untouched version turned by angleToRotate, counterclockwise for a positive angle.
 		/// </summary>
 		private void rotateShownPicture()
 		{
@@ -411,22 +411,22 @@ namespace TorvoTix
 
 		private void trackSizeRotate_Scroll(object sender, EventArgs e)
 		{
-			// Tenths of a degree off 900.
-			angleToRotate = (trackSizeRotate.Value - 900) * Math.PI / 1800.0;
+			// Tenths of a degree off 900, clockwise above it.
+			angleToRotate = (900 - trackSizeRotate.Value) * Math.PI / 1800.0;
 			rotateShownPicture();
 		}
 
 		private void buttonRotateClockWise_Click(object sender, EventArgs e)
 		{
 			if (!pictureIsOpen) return;
-			angleToRotate += Math.PI / 2;
+			angleToRotate -= Math.PI / 2;
 			rotateShownPicture();
 		}
 
 		private void buttonRotateInvert_Click(object sender, EventArgs e)
 		{
 			if (!pictureIsOpen) return;
-			angleToRotate -= Math.PI / 2;
+			angleToRotate += Math.PI / 2;
 			rotateShownPicture();
 		}
 

@@ -48,6 +48,16 @@ namespace TorvoTix.Tests
 				Assert.Equal(60 * 120, ed.SelectedCount);
 				Assert.Equal(900, ed.Get<TrackBar>("trackSizeRotate").Value);
 				Assert.Equal(60m, ed.Get<NumericUpDown>("numericUpDownZoom").Value);
+
+				// Each pixel of the turned picture comes from the picture: it has no white edge.
+				ed.Open(ed.MakePicture("blue.png", 40, 20, Color.Blue, g => g.FillRectangle(Brushes.Red, 0, 0, 4, 4)));
+				ed.Handler("buttonRotateClockWise_Click");
+				Bitmap p = ed.Picture;
+				Assert.Equal(new Size(20, 40), p.Size);
+				Assert.Equal(Color.Red.ToArgb(), p.GetPixel(19, 0).ToArgb());
+				for (int x = 0; x < 20; x++)
+					for (int y = 0; y < 40; y++)
+						Assert.True(p.GetPixel(x, y).G < 128, x + "," + y);
 			}
 		}
 
