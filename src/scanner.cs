@@ -417,12 +417,15 @@ namespace TorvoTix
 				comboBoxChooseResolution.Text=currentResolution.ToString();
 				selectWholeBed();
 			}
-			else
+			else if(!int.TryParse(comboBoxChooseResolution.Text,out currentResolution))
 			{
-				currentResolution=Convert.ToInt32(comboBoxChooseResolution.Text);
+				System.Windows.Forms.MessageBox.Show("The resolution must be a whole number of dpi.");
+				return;
 			}
 
-			getDraft();
+			// A scan that did not come about saves and opens nothing.
+			if(!getDraft())
+				return;
 				// Opening in the main window also writes a file, so a file is saved when only
 				// "Open in main" is checked.
 				if(checkBoxSaveFile.Checked||checkBoxOpen.Checked)
@@ -636,7 +639,7 @@ namespace TorvoTix
 			selectedAreaToScanOnPhysicalBed1=selectedAreaToScanOnPhysicalBed1Prev;
 			selectedAreaToScanOnPhysicalBed2=selectedAreaToScanOnPhysicalBed2Prev;
 		}
-		private void getDraft()
+		private bool getDraft()
 		{
 			if(WiaDev==null)
 			{
@@ -644,7 +647,7 @@ namespace TorvoTix
 				if(WiaDev==null)
 				{
 					System.Windows.Forms.MessageBox.Show("No device selected\nTry again.");
-					return;
+					return false;
 				}
 			}
 			// Corners are sorted so the area passed is always left-top to right-bottom, whatever
@@ -657,7 +660,7 @@ namespace TorvoTix
 				Math.Max(selectedAreaToScanOnPhysicalBed1.Y,selectedAreaToScanOnPhysicalBed2.Y)
 				)==false)
 			{
-				return;
+				return false;
 			}
 
 			// The Prev corners record the bed area the new draft shows. The next mouse selection
@@ -669,14 +672,19 @@ namespace TorvoTix
 			// Transfers always request JPEG. The chosen file type is applied later, when
 			// draftBitmap is re-encoded on save.
 			img=(ImageFile)scannerDialog.ShowTransfer(WiaDev.Items[1],wiaFormatJPEG,false);
+			// A cancelled transfer gives no image.
+			if(img==null)
+				return false;
 
-			draftBitmap=null;
+			if(draftBitmap!=null)
+				draftBitmap.Dispose();
 
 			byte[] data = (byte[])this.img.FileData.BinaryData;
 			System.IO.MemoryStream stream = new System.IO.MemoryStream(data);
 			// Copying into a new Bitmap detaches it from the stream. The stream can then be closed
 			// while the image is still shown and saved.
-			draftBitmap=new System.Drawing.Bitmap(System.Drawing.Image.FromStream(stream));
+			using(System.Drawing.Image fromStream=System.Drawing.Image.FromStream(stream))
+				draftBitmap=new System.Drawing.Bitmap(fromStream);
 			stream.Close();
 			data=null;
 
@@ -689,6 +697,7 @@ namespace TorvoTix
 			selectedAreaToScan2.Y=draftPictureBox.Height;
 			draftWasTakenBefore=true;
 			draftPictureBox.Invalidate();
+			return true;
 		}
 
 		private void getDraftButton_Click(object sender, System.EventArgs e)
@@ -703,8 +712,9 @@ namespace TorvoTix
 		private void draftPictureBox_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			// The rectangle is normalised because a drag can run in any direction.
-			e.Graphics.DrawRectangle(new System.Drawing.Pen(Color.Red,2),Math.Min(selectedAreaToScan1.X,selectedAreaToScan2.X),Math.Min(selectedAreaToScan1.Y,selectedAreaToScan2.Y),
-				Math.Abs(selectedAreaToScan1.X-selectedAreaToScan2.X),Math.Abs(selectedAreaToScan1.Y-selectedAreaToScan2.Y));
+			using(System.Drawing.Pen pen=new System.Drawing.Pen(Color.Red,2))
+				e.Graphics.DrawRectangle(pen,Math.Min(selectedAreaToScan1.X,selectedAreaToScan2.X),Math.Min(selectedAreaToScan1.Y,selectedAreaToScan2.Y),
+					Math.Abs(selectedAreaToScan1.X-selectedAreaToScan2.X),Math.Abs(selectedAreaToScan1.Y-selectedAreaToScan2.Y));
 		}
 
 		private void scanner_VisibleChanged(object sender, System.EventArgs e)

@@ -97,6 +97,12 @@ namespace TorvoTix.Tests
 			Assert.Equal(300, resolutions.SelectedItem);
 			Assert.Equal(50, Get<int>("minAvailiableResolution"));
 			Assert.Equal(1200, Get<int>("maxAvailiableResolution"));
+
+			// A scan at a typed resolution that the scanner refuses is told of and saves nothing.
+			Call("getDraftButton_Click", null, EventArgs.Empty);
+			resolutions.Text = "400";
+			Assert.Equal(1, Editor.AnswerMessageBoxes(() => Call("scanButton_Click", null, EventArgs.Empty)));
+			Assert.Empty(Directory.GetFiles(ed.Folder, "scan_*"));
 		}
 
 		[Fact]
