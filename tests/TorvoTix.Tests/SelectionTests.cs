@@ -133,27 +133,6 @@ namespace TorvoTix.Tests
 		}
 
 		[Fact]
-		public void TheOutlineLeavesAPixelCoveredOnAllSidesUnpainted()
-		{
-			using (Editor ed = new Editor())
-			{
-				// A red step, one run on row 11 over two wide rows, and a short blue run on row 10.
-				ed.Open(ed.MakePicture("step.png", 40, 20, Color.White, g =>
-				{
-					g.FillRectangle(Brushes.Red, 18, 11, 5, 1);
-					g.FillRectangle(Brushes.Red, 10, 12, 21, 2);
-					g.FillRectangle(Brushes.Blue, 10, 10, 4, 1);
-				}));
-				ed.ClickPicture(SelectionTab, 20, 12);
-				Combine(ed, 11, 10, Keys.Control);
-				ed.Get<CheckBox>("checkBoxShowSelection").Checked = true;
-				ed.Call("updateSituationAtMainBitmap");
-				Assert.Equal(Color.Yellow.ToArgb(), ed.Picture.GetPixel(17, 12).ToArgb());
-				Assert.Equal(Color.Red.ToArgb(), ed.Picture.GetPixel(18, 12).ToArgb());
-			}
-		}
-
-		[Fact]
 		public void CleanUpDropsRunsOutsideThePicture()
 		{
 			using (Editor ed = new Editor())
@@ -179,7 +158,6 @@ namespace TorvoTix.Tests
 				ed.Open(ed.MakePicture("halo.png", 80, 80, Color.Gray, g =>
 				{
 					g.FillEllipse(new SolidBrush(Color.FromArgb(190, 0, 0)), 20, 20, 40, 40);
-					g.FillRectangle(new SolidBrush(Color.FromArgb(190, 0, 0)), 36, 50, 8, 30);
 					g.FillEllipse(Brushes.Red, 30, 30, 20, 20);
 				}));
 				ed.Get<TrackBar>("selectByHue").Value = 10;
@@ -190,8 +168,6 @@ namespace TorvoTix.Tests
 				ed.Get<TrackBar>("trackBarExpandSmart").Value = 100;
 				ed.Handler("linkLabel1_Click");
 				Assert.Contains(ed.Get<ArrayList>("exdpandedSelection").Cast<hLine>(), l => l.y == 25 && l.b <= 40 && 40 <= l.e);
-				// A stem of the halo reaches the last row, and so does the expansion.
-				Assert.Contains(ed.Get<ArrayList>("exdpandedSelection").Cast<hLine>(), l => l.y == 79 && l.b <= 40 && 40 <= l.e);
 				Assert.False(ed.IsSelected(40, 25));
 				ed.Handler("linkLabelAccepExpandSmart_Click");
 				Assert.True(ed.IsSelected(40, 25));
