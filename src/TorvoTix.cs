@@ -239,7 +239,6 @@ namespace TorvoTix
 				if(openFileDialog1.ShowDialog() == DialogResult.OK)
 					openPictureFromFile(openFileDialog1.FileName);
 			
-			updateHistogramBitmap();
 			this.Invalidate();
 			openFileDialog1.Dispose();
 		}
