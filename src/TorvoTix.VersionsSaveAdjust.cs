@@ -439,7 +439,7 @@ namespace TorvoTix
 				"|GIF |*.gif" + 
 				"|PNG |*.png" +
 				"|EMF |*.emf" + 
-				"|Fxif|*.exf" + 
+				"|Exif|*.exf" + 
 				"|All files |*.*";
 
 			s.FilterIndex = 0; 
