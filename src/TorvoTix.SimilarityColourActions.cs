@@ -13,130 +13,129 @@ namespace TorvoTix {
 		/// either selection holds no points.
 		/// </summary>
 		private double calculateSimilarityOfTwoHistograms(ref long[] standard, ref long[] compare, int nBins) {
-			double d1 = 0.0;
-			double d2 = 0.0;
-			double d3 = 0.0;
-			double d4 = 1.0;
-			double d5 = 1.0;
+			double scoreByBin = 0.0;
+			double scoreByPairs = 0.0;
+			double scoreByTriples = 0.0;
+			double perPointCompare = 1.0;
+			double perPointStandard = 1.0;
 			if (nPointsInSelectionStandard <= 0 || nPointsInSelection <= 0) {
 				return 0.0;
 			}
-			d4 = 1.0 / nPointsInSelection;
-			d5 = 1.0 / nPointsInSelectionStandard;
-			double d8 = 0.0;
-			double d9 = 0.0;
-			double d11 = 0.0;
-			double d12 = 0.0;
-			double d13 = 0.0;
-			double d14 = 0.0;
-			double d15 = 0.0;
-			double d16 = 0.0;
+			perPointCompare = 1.0 / nPointsInSelection;
+			perPointStandard = 1.0 / nPointsInSelectionStandard;
+			double difference = 0.0;
+			double sumOfSquares = 0.0;
+			double partStandard = 0.0;
+			double partCompare = 0.0;
+			double countStandard = 0.0;
+			double countCompare = 0.0;
+			double weight = 0.0;
+			double sumOfWeights = 0.0;
 			for (int i = 0; i < nBins; i++) {
-				d13 = standard[i];
-				d14 = compare[i];
-				d11 = d13 * d5;
-				d12 = d14 * d4;
+				countStandard = standard[i];
+				countCompare = compare[i];
+				partStandard = countStandard * perPointStandard;
+				partCompare = countCompare * perPointCompare;
 				// This guard keeps a bin that is empty in both histograms from dividing by zero.
 				// Such a bin gives a difference of 0, which ranges from -1 to 1.
-				if (d11 + d12 > 0.0000000001) {
-					d8 = (d11 - d12) / (d11 + d12);
+				if (partStandard + partCompare > 0.0000000001) {
+					difference = (partStandard - partCompare) / (partStandard + partCompare);
 				} else {
-					d8 = 0.0;
+					difference = 0.0;
 				}
 				// Bins whose combined raw count is below 10 get weight 0.1 per count; for example,
 				// 4 counts give weight 0.4. Sparse bins therefore move the score less than
 				// well-filled ones.
-				if (d13 + d14 < 10) {
-					d15 = 0.1 * (d13 + d14);
+				if (countStandard + countCompare < 10) {
+					weight = 0.1 * (countStandard + countCompare);
 				} else {
-					d15 = 1.0;
+					weight = 1.0;
 				}
-				d16 += d15;
-				d9 += d15 * d8 * d8;
+				sumOfWeights += weight;
+				sumOfSquares += weight * difference * difference;
 			}
-			// d16 cannot be zero here, because the early return guarantees at least one non-empty
-			// bin exists. Squaring the square root gives back the weighted mean, so d1 = 1 - mean.
-			// For example, a mean of 0.04 gives 96.
-			d8 = Math.Sqrt(d9 / d16);
-			d1 = 1.0 - d8 * d8;
-			if (d1 < 0.0) {
-				d1 = 0.0;
+			// sumOfWeights cannot be zero here, because the early return guarantees at least one
+			// non-empty bin exists. Squaring the square root gives back the weighted mean, so
+			// scoreByBin = 1 - mean. For example, a mean of 0.04 gives 96.
+			difference = Math.Sqrt(sumOfSquares / sumOfWeights);
+			scoreByBin = 1.0 - difference * difference;
+			if (scoreByBin < 0.0) {
+				scoreByBin = 0.0;
 			}
 			// A score above 90 at full resolution is taken as final. Otherwise the comparison is
 			// repeated on coarser bins, with a lower ceiling each time.
-			if (d1 > 0.9) {
-				return 100.0 * d1;
+			if (scoreByBin > 0.9) {
+				return 100.0 * scoreByBin;
 			}
-			d11 = 0;
-			d12 = 0;
-			d16 = 0;
-			d9 = 0;
+			partStandard = 0;
+			partCompare = 0;
+			sumOfWeights = 0;
+			sumOfSquares = 0;
 			// Second pass: each bin is summed with its left neighbour, which tolerates shifts of
 			// one bin. The result is capped at 0.9, so this pass alone can score at most 90.
 			for (int i = 1; i < nBins; i++) {
-				d13 = standard[i];
-				d14 = compare[i];
-				d13 += standard[i - 1];
-				d14 += compare[i - 1];
-				d11 = d13 * d5;
-				d12 = d14 * d4;
-				if (d11 + d12 > 0.0000000001) {
-					d8 = (d11 - d12) / (d11 + d12);
+				countStandard = standard[i];
+				countCompare = compare[i];
+				countStandard += standard[i - 1];
+				countCompare += compare[i - 1];
+				partStandard = countStandard * perPointStandard;
+				partCompare = countCompare * perPointCompare;
+				if (partStandard + partCompare > 0.0000000001) {
+					difference = (partStandard - partCompare) / (partStandard + partCompare);
 				} else {
-					d8 = 0.0;
+					difference = 0.0;
 				}
-				if (d13 + d14 < 10) {
-					d15 = 0.1 * (d13 + d14);
+				if (countStandard + countCompare < 10) {
+					weight = 0.1 * (countStandard + countCompare);
 				} else {
-					d15 = 1.0;
+					weight = 1.0;
 				}
-				d16 += d15;
-				d9 += d15 * d8 * d8;
+				sumOfWeights += weight;
+				sumOfSquares += weight * difference * difference;
 			}
-			d8 = Math.Sqrt(d9 / d16);
-			d2 = 0.9 - d8 * d8;
-			if (d2 < 0.0) {
-				d2 = 0.0;
+			difference = Math.Sqrt(sumOfSquares / sumOfWeights);
+			scoreByPairs = 0.9 - difference * difference;
+			if (scoreByPairs < 0.0) {
+				scoreByPairs = 0.0;
 			}
 			// A coarse score above 80 is accepted without running the third pass.
-			if (d2 > 0.8) {
-				return 100.0 * d2;
+			if (scoreByPairs > 0.8) {
+				return 100.0 * scoreByPairs;
 			}
-			d11 = 0.0;
-			d12 = 0.0;
-			d16 = 0.0;
-			d9 = 0.0;
+			partStandard = 0.0;
+			partCompare = 0.0;
+			sumOfWeights = 0.0;
+			sumOfSquares = 0.0;
 			// Third pass: windows of three consecutive bins, capped at 0.8. The final score is the
 			// best of the three passes, so coarser matching can only raise the result.
 			for (int i = 2; i < nBins; i++) {
-				d13 = standard[i];
-				d14 = compare[i];
-				d13 += standard[i - 1];
-				d14 += compare[i - 1];
-				d13 += standard[i - 2];
-				d14 += compare[i - 2];
-				d11 = d13 * d5;
-				d12 = d14 * d4;
-				if (d11 + d12 > 0.0000000001) {
-					d8 = (d11 - d12) / (d11 + d12);
+				countStandard = standard[i];
+				countCompare = compare[i];
+				countStandard += standard[i - 1];
+				countCompare += compare[i - 1];
+				countStandard += standard[i - 2];
+				countCompare += compare[i - 2];
+				partStandard = countStandard * perPointStandard;
+				partCompare = countCompare * perPointCompare;
+				if (partStandard + partCompare > 0.0000000001) {
+					difference = (partStandard - partCompare) / (partStandard + partCompare);
 				} else {
-					d8 = 0.0;
+					difference = 0.0;
 				}
-				if (d13 + d14 < 10) {
-					d15 = 0.1 * (d13 + d14);
+				if (countStandard + countCompare < 10) {
+					weight = 0.1 * (countStandard + countCompare);
 				} else {
-					d15 = 1.0;
+					weight = 1.0;
 				}
-				d16 += d15;
-				d9 += d15 * d8 * d8;
+				sumOfWeights += weight;
+				sumOfSquares += weight * difference * difference;
 			}
-			d8 = Math.Sqrt(d9 / d16);
-			d3 = 0.8 - d8 * d8;
-			if (d3 < 0.0) {
-				d3 = 0.0;
+			difference = Math.Sqrt(sumOfSquares / sumOfWeights);
+			scoreByTriples = 0.8 - difference * difference;
+			if (scoreByTriples < 0.0) {
+				scoreByTriples = 0.0;
 			}
-			d1 = Math.Max(Math.Max(d1, d2), d3);
-			return 100.0 * d1;
+			return 100.0 * Math.Max(Math.Max(scoreByBin, scoreByPairs), scoreByTriples);
 		}
 
 		/// <summary>
@@ -162,20 +161,13 @@ namespace TorvoTix {
 			similaritySaturation = calculateSimilarityOfTwoHistograms(ref saturationDistrStandard, ref saturationDistr, 100);
 			listBoxComparison.Items.Clear();
 			if (checkBoxShowComparison.Checked) {
-				string str = "Similarity with standard by:";
-				listBoxComparison.Items.Add(str);
-				str = "Hue = " + similarityHue.ToString("#0.0");
-				listBoxComparison.Items.Add(str);
-				str = "Brightness = " + similarityBright.ToString("#0.0");
-				listBoxComparison.Items.Add(str);
-				str = "Saturation = " + similaritySaturation.ToString("#0.0");
-				listBoxComparison.Items.Add(str);
-				str = "Red = " + similarityRed.ToString("#0.0");
-				listBoxComparison.Items.Add(str);
-				str = "Green = " + similarityGreen.ToString("#0.0");
-				listBoxComparison.Items.Add(str);
-				str = "Blue= " + similarityBlue.ToString("#0.0");
-				listBoxComparison.Items.Add(str);
+				listBoxComparison.Items.Add("Similarity with standard by:");
+				listBoxComparison.Items.Add("Hue = " + similarityHue.ToString("#0.0"));
+				listBoxComparison.Items.Add("Brightness = " + similarityBright.ToString("#0.0"));
+				listBoxComparison.Items.Add("Saturation = " + similaritySaturation.ToString("#0.0"));
+				listBoxComparison.Items.Add("Red = " + similarityRed.ToString("#0.0"));
+				listBoxComparison.Items.Add("Green = " + similarityGreen.ToString("#0.0"));
+				listBoxComparison.Items.Add("Blue= " + similarityBlue.ToString("#0.0"));
 			}
 		}
 
@@ -187,15 +179,13 @@ namespace TorvoTix {
 		private unsafe void makeFilter(ref ArrayList sl, byte* p, int wb, int w, int h) {
 			if (sl.Count <= 0) return;
 			if (lightFilterBar.Value == 0 && darkFilterBar.Value == 255) return;
-			byte b1 = 0xFF;
-			byte b2 = 0x00;
-			b1 = (byte)(0xFF - lightFilterBar.Value);
-			b2 = (byte)(0xFF - darkFilterBar.Value);
+			byte upperLimit = (byte)(0xFF - lightFilterBar.Value);
+			byte lowerLimit = (byte)(0xFF - darkFilterBar.Value);
 			hLine t = new hLine();
-			int num = sl.Count;
-			b1 = secureByteInterval(b1);
-			b2 = secureByteInterval(b2);
-			for (int i = 0; i < num; i++) {
+			int count = sl.Count;
+			upperLimit = secureByteInterval(upperLimit);
+			lowerLimit = secureByteInterval(lowerLimit);
+			for (int i = 0; i < count; i++) {
 				t = (hLine)sl[i];
 				// Pixels are 3 bytes, stored B, G, R, and rows are wb bytes apart. A line lying
 				// out of bounds stops processing of all later lines. A line whose end is past the
@@ -207,26 +197,26 @@ namespace TorvoTix {
 					return;
 				}
 				int ny = t.y * wb;
-				int point2 = t.b;
-				int point3 = t.e;
-				for (int j = point2; j <= point3; j++) {
+				int jBegin = t.b;
+				int jEnd = t.e;
+				for (int j = jBegin; j <= jEnd; j++) {
 					int nx = ny + 3 * j;
-					if (p[nx] > b1) {
+					if (p[nx] > upperLimit) {
 						p[nx] = 0xFF;
 					}
-					if (p[nx] < b2) {
+					if (p[nx] < lowerLimit) {
 						p[nx] = 0x00;
 					}
-					if (p[nx + 1] > b1) {
+					if (p[nx + 1] > upperLimit) {
 						p[nx + 1] = 0xFF;
 					}
-					if (p[nx + 1] < b2) {
+					if (p[nx + 1] < lowerLimit) {
 						p[nx + 1] = 0x00;
 					}
-					if (p[nx + 2] > b1) {
+					if (p[nx + 2] > upperLimit) {
 						p[nx + 2] = 0xFF;
 					}
-					if (p[nx + 2] < b2) {
+					if (p[nx + 2] < lowerLimit) {
 						p[nx + 2] = 0x00;
 					}
 				}
@@ -250,9 +240,9 @@ namespace TorvoTix {
 				t = (hLine)sl[i];
 				if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
 					int ny = t.y * wb;
-					int point2 = t.b;
-					int point3 = t.e;
-					for (int j = point2; j <= point3; j++) {
+					int jBegin = t.b;
+					int jEnd = t.e;
+					for (int j = jBegin; j <= jEnd; j++) {
 						int nx = ny + 3 * j;
 						b = p[nx];
 						g = p[nx + 1];
@@ -274,9 +264,9 @@ namespace TorvoTix {
 				t = (hLine)sl[i];
 				if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
 					int ny = t.y * wb;
-					int point2 = t.b;
-					int point3 = t.e;
-					for (int j = point2; j <= point3; j++) {
+					int jBegin = t.b;
+					int jEnd = t.e;
+					for (int j = jBegin; j <= jEnd; j++) {
 						int nx = ny + 3 * j;
 						b = p[nx];
 						g = p[nx + 1];
@@ -311,7 +301,7 @@ namespace TorvoTix {
 						// Blends each pixel with selectColor. A slider value of 255 keeps the
 						// original pixel and 0 replaces it fully. For example, 128 gives about 50%
 						// of each.
-						double d1 = trackBarTransparent.Value / 255.0;
+						double keep = trackBarTransparent.Value / 255.0;
 						for (int i = 0; i < sl.Count; i++) {
 							hLine t = (hLine)sl[i];
 							if (t.y < 0 || t.y >= h || t.b < 0 || t.b >= w || t.e < 0) {
@@ -321,16 +311,16 @@ namespace TorvoTix {
 								return;
 							}
 							int ib = t.y * wb;
-							int point2 = t.b;
-							int point3 = t.e;
-							for (int j = point2; j <= point3; j++) {
+							int jBegin = t.b;
+							int jEnd = t.e;
+							for (int j = jBegin; j <= jEnd; j++) {
 								int nx = ib + 3 * j;
 								byte r = p[nx + 2];
 								byte g = p[nx + 1];
 								byte b = p[nx];
-								p[nx] = secureByteInterval((int)(d1 * b + (1.0 - d1) * selectColor.B));
-								p[nx + 1] = secureByteInterval((int)(d1 * g + (1.0 - d1) * selectColor.G));
-								p[nx + 2] = secureByteInterval((int)(d1 * r + (1.0 - d1) * selectColor.R));
+								p[nx] = secureByteInterval((int)(keep * b + (1.0 - keep) * selectColor.B));
+								p[nx + 1] = secureByteInterval((int)(keep * g + (1.0 - keep) * selectColor.G));
+								p[nx + 2] = secureByteInterval((int)(keep * r + (1.0 - keep) * selectColor.R));
 							}
 						}
 					}
@@ -345,17 +335,17 @@ namespace TorvoTix {
 								return;
 							}
 							int ib = t.y * wb;
-							int point2 = t.b;
-							int point3 = t.e;
-							for (int j = point2; j <= point3; j++) {
+							int jBegin = t.b;
+							int jEnd = t.e;
+							for (int j = jBegin; j <= jEnd; j++) {
 								int nx = ib + 3 * j;
 								byte r = p[nx + 2];
 								byte g = p[nx + 1];
 								byte b = p[nx];
-								int ny = secureByteInterval((g + r + b) / 3);
-								p[nx] = (byte)ny;
-								p[nx + 1] = (byte)ny;
-								p[nx + 2] = (byte)ny;
+								byte grey = secureByteInterval((g + r + b) / 3);
+								p[nx] = grey;
+								p[nx + 1] = grey;
+								p[nx + 2] = grey;
 							}
 						}
 					}
@@ -363,9 +353,9 @@ namespace TorvoTix {
 				case 3: {
 						// Recolours the selection by its own brightness, scaled around the
 						// selection mean. A pixel at the mean gets exactly selectColor. Each grey
-						// level above the mean adds 1/d1 of selectColor. A selectColor with
+						// level above the mean adds 1/colorBrightness of selectColor. A selectColor with
 						// average brightness below 0.5, which means black, gives black everywhere.
-						double d1 = (selectColor.R + selectColor.G + selectColor.B) * 0.333333333;
+						double colorBrightness = (selectColor.R + selectColor.G + selectColor.B) * 0.333333333;
 						long myAverage = 0;
 						long myStDev = 0;
 						long howMany = 0;
@@ -381,23 +371,23 @@ namespace TorvoTix {
 								return;
 							}
 							int ny = t.y * wb;
-							int point2 = t.b;
-							int point3 = t.e;
-							for (int j = point2; j <= point3; j++) {
+							int jBegin = t.b;
+							int jEnd = t.e;
+							for (int j = jBegin; j <= jEnd; j++) {
 								int nx = ny + 3 * j;
 								byte b = p[nx];
 								byte g = p[nx + 1];
 								byte r = p[nx + 2];
-								double d2 = (r + g + b) / 3.0;
-								double d3;
-								if (d1 < 0.5) {
-									d3 = 0;
+								double grey = (r + g + b) / 3.0;
+								double factor;
+								if (colorBrightness < 0.5) {
+									factor = 0;
 								} else {
-									d3 = 1 + (d2 - myAverage) / (double)(d1);
+									factor = 1 + (grey - myAverage) / colorBrightness;
 								}
-								p[nx] = secureByteInterval((int)(selectColor.B * d3));
-								p[nx + 1] = secureByteInterval((int)(selectColor.G * d3));
-								p[nx + 2] = secureByteInterval((int)(selectColor.R * d3));
+								p[nx] = secureByteInterval((int)(selectColor.B * factor));
+								p[nx + 1] = secureByteInterval((int)(selectColor.G * factor));
+								p[nx + 2] = secureByteInterval((int)(selectColor.R * factor));
 							}
 						}
 					}
@@ -412,9 +402,9 @@ namespace TorvoTix {
 								return;
 							}
 							int ib = t.y * wb;
-							int point2 = t.b;
-							int point3 = t.e;
-							for (int j = point2; j <= point3; j++) {
+							int jBegin = t.b;
+							int jEnd = t.e;
+							for (int j = jBegin; j <= jEnd; j++) {
 								int nx = ib + 3 * j;
 								// Darkens by the inverse of selectColor: each channel becomes
 								// selectColor - (255 - value). With white, the image is unchanged.
@@ -435,9 +425,9 @@ namespace TorvoTix {
 								return;
 							}
 							int ib = t.y * wb;
-							int point2 = t.b;
-							int point3 = t.e;
-							for (int j = point2; j <= point3; j++) {
+							int jBegin = t.b;
+							int jEnd = t.e;
+							for (int j = jBegin; j <= jEnd; j++) {
 								int nx = ib + 3 * j;
 								// Brightens by the inverse of selectColor: each channel gains 255
 								// - selectColor. With white, the image is unchanged.
@@ -460,9 +450,9 @@ namespace TorvoTix {
 								break;
 							}
 							int ib = t.y * wb;
-							int point2 = t.b;
-							int point3 = t.e;
-							for (int j = point2; j <= point3; j++) {
+							int jBegin = t.b;
+							int jEnd = t.e;
+							for (int j = jBegin; j <= jEnd; j++) {
 								int nx = ib + 3 * j;
 								byte b = p[nx];
 								byte g = p[nx + 1];
@@ -485,9 +475,9 @@ namespace TorvoTix {
 								return;
 							}
 							int ib = t.y * wb;
-							int point2 = t.b;
-							int point3 = t.e;
-							for (int j = point2; j <= point3; j++) {
+							int jBegin = t.b;
+							int jEnd = t.e;
+							for (int j = jBegin; j <= jEnd; j++) {
 								int nx = ib + 3 * j;
 								byte b = p[nx];
 								byte g = p[nx + 1];
@@ -495,10 +485,10 @@ namespace TorvoTix {
 								if (r > threshold) {
 									int intensity = (r + g + b) / 3;
 									int newred = (g + b) / 2;
-									int temp = (newred + g + b) / 3;
+									int newIntensity = (newred + g + b) / 3;
 									double multi;
-									if (temp != 0) {
-										multi = (double)intensity / temp;
+									if (newIntensity != 0) {
+										multi = (double)intensity / newIntensity;
 									} else {
 										multi = 1;
 									}
@@ -516,9 +506,9 @@ namespace TorvoTix {
 							if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
 								byte r, g, b;
 								int ny = t.y * wb;
-								int point2 = t.b;
-								int point3 = t.e;
-								for (int j = point2; j <= point3; j++) {
+								int jBegin = t.b;
+								int jEnd = t.e;
+								for (int j = jBegin; j <= jEnd; j++) {
 									int nx = ny + 3 * j;
 									b = p[nx];
 									g = p[nx + 1];
@@ -540,8 +530,7 @@ namespace TorvoTix {
 							return;
 						}
 						double k = 3.0;
-						long bound = 0;
-						bound = myAverage - (long)(k * myStDev);
+						long bound = myAverage - (long)(k * myStDev);
 						if (bound < 50) {
 							return;
 						}
@@ -552,9 +541,9 @@ namespace TorvoTix {
 							if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
 								byte r, g, b;
 								int ny = t.y * wb;
-								int point2 = t.b;
-								int point3 = t.e;
-								for (int j = point2; j <= point3; j++) {
+								int jBegin = t.b;
+								int jEnd = t.e;
+								for (int j = jBegin; j <= jEnd; j++) {
 									int nx = ny + 3 * j;
 									b = p[nx];
 									g = p[nx + 1];
@@ -580,9 +569,9 @@ namespace TorvoTix {
 							if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
 								byte r, g, b;
 								int ny = t.y * wb;
-								int point2 = t.b;
-								int point3 = t.e;
-								for (int j = point2; j <= point3; j++) {
+								int jBegin = t.b;
+								int jEnd = t.e;
+								for (int j = jBegin; j <= jEnd; j++) {
 									int nx = ny + 3 * j;
 									b = p[nx];
 									g = p[nx + 1];
@@ -607,9 +596,9 @@ namespace TorvoTix {
 							if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
 								byte r, g, b;
 								int ny = t.y * wb;
-								int point2 = t.b;
-								int point3 = t.e;
-								for (int j = point2; j <= point3; j++) {
+								int jBegin = t.b;
+								int jEnd = t.e;
+								for (int j = jBegin; j <= jEnd; j++) {
 									int nx = ny + 3 * j;
 									b = p[nx];
 									g = p[nx + 1];
@@ -655,9 +644,9 @@ namespace TorvoTix {
 							if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
 								byte r, g, b;
 								int ny = t.y * wb;
-								int point2 = t.b;
-								int point3 = t.e;
-								for (int j = point2; j <= point3; j++) {
+								int jBegin = t.b;
+								int jEnd = t.e;
+								for (int j = jBegin; j <= jEnd; j++) {
 									int nx = ny + 3 * j;
 									b = p[nx];
 									g = p[nx + 1];
@@ -679,9 +668,9 @@ namespace TorvoTix {
 							if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
 								byte r, g, b;
 								int ny = t.y * wb;
-								int point2 = t.b;
-								int point3 = t.e;
-								for (int j = point2; j <= point3; j++) {
+								int jBegin = t.b;
+								int jEnd = t.e;
+								for (int j = jBegin; j <= jEnd; j++) {
 									int nx = ny + 3 * j;
 									b = p[nx];
 									g = p[nx + 1];
@@ -705,9 +694,9 @@ namespace TorvoTix {
 							if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
 								byte r, g, b;
 								int ny = t.y * wb;
-								int point2 = t.b;
-								int point3 = t.e;
-								for (int j = point2; j <= point3; j++) {
+								int jBegin = t.b;
+								int jEnd = t.e;
+								for (int j = jBegin; j <= jEnd; j++) {
 									int nx = ny + 3 * j;
 									b = p[nx];
 									g = p[nx + 1];
@@ -725,9 +714,9 @@ namespace TorvoTix {
 							hLine t = (hLine)sl[i];
 							if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
 								int ny = t.y * wb;
-								int point2 = t.b;
-								int point3 = t.e;
-								for (int j = point2; j <= point3; j++) {
+								int jBegin = t.b;
+								int jEnd = t.e;
+								for (int j = jBegin; j <= jEnd; j++) {
 									int nx = ny + 3 * j;
 									// Samples undoBitmap rather than p, so averages come from the
 									// unmodified image and are not affected by pixels already
@@ -756,9 +745,9 @@ namespace TorvoTix {
 							hLine t = (hLine)sl[i];
 							if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
 								int ny = t.y * wb;
-								int point2 = t.b;
-								int point3 = t.e;
-								for (int j = point2; j <= point3; j++) {
+								int jBegin = t.b;
+								int jEnd = t.e;
+								for (int j = jBegin; j <= jEnd; j++) {
 									int nx = ny + 3 * j;
 									int dr = p[nx + 2] - r1;
 									int dg = p[nx + 1] - g1;
@@ -796,14 +785,14 @@ namespace TorvoTix {
 						int b2 = color_2.BackColor.B;
 						Point start = positionInBitmap(cursorVectorStart, mainPicture.Size, initialBitmapRGB24.Size, marginMain, ratioMain);
 						Point finish = positionInBitmap(cursorVectorFinish, mainPicture.Size, initialBitmapRGB24.Size, marginMain, ratioMain);
-						double d1 = trackBarTransparent.Value / 255.0;
+						double keep = trackBarTransparent.Value / 255.0;
 						for (int i = 0; i < sl.Count; i++) {
 							hLine t = (hLine)sl[i];
 							if (t.y >= 0 && t.y < h && t.b >= 0 && t.b < w && t.e >= 0 && t.e < w) {
 								int ny = t.y * wb;
-								int point2 = t.b;
-								int point3 = t.e;
-								for (int j = point2; j <= point3; j++) {
+								int jBegin = t.b;
+								int jEnd = t.e;
+								for (int j = jBegin; j <= jEnd; j++) {
 									int nx = ny + 3 * j;
 									double mix = mixtureInColor(start.X, start.Y, finish.X, finish.Y, j, t.y);
 									// Style 2 paints only pixels whose mix lies between 0 and 1,
@@ -818,9 +807,9 @@ namespace TorvoTix {
 										byte b = p[nx];
 										byte g = p[nx + 1];
 										byte r = p[nx + 2];
-										p[nx] = secureByteInterval((int)(d1 * b + (1.0 - d1) * nb));
-										p[nx + 1] = secureByteInterval((int)(d1 * g + (1.0 - d1) * ng));
-										p[nx + 2] = secureByteInterval((int)(d1 * r + (1.0 - d1) * nr));
+										p[nx] = secureByteInterval((int)(keep * b + (1.0 - keep) * nb));
+										p[nx + 1] = secureByteInterval((int)(keep * g + (1.0 - keep) * ng));
+										p[nx + 2] = secureByteInterval((int)(keep * r + (1.0 - keep) * nr));
 									}
 								}
 							}
@@ -837,18 +826,18 @@ namespace TorvoTix {
 								return;
 							}
 							int ib = t.y * wb;
-							int point2 = t.b;
-							int point3 = t.e;
-							for (int j = point2; j <= point3; j++) {
+							int jBegin = t.b;
+							int jEnd = t.e;
+							for (int j = jBegin; j <= jEnd; j++) {
 								int nx = ib + 3 * j;
 								byte r = p[nx + 2];
 								byte g = p[nx + 1];
 								byte b = p[nx];
 								// Negative greyscale: each pixel becomes 255 minus its grey level.
-								int ny = secureByteInterval(0xFF - (r + g + b) / 3);
-								p[nx] = (byte)ny;
-								p[nx + 1] = (byte)ny;
-								p[nx + 2] = (byte)ny;
+								byte grey = secureByteInterval(0xFF - (r + g + b) / 3);
+								p[nx] = grey;
+								p[nx + 1] = grey;
+								p[nx + 2] = grey;
 							}
 						}
 					}
@@ -878,26 +867,24 @@ namespace TorvoTix {
 			}
 			int w = W - 2 * marginsX;
 			int h = H - 2 * marginsY - heigtOfGreyField;
-			int b1 = H - marginsY - j;
-			w = W - 2 * marginsX;
-			h = H - 2 * marginsY - heigtOfGreyField;
-			double a1 = (0.5 * w) / h;
-			int peakX = (int)(b1 * a1);
-			int point1X = marginsX + peakX;
-			if (i < point1X || i > W - point1X) {
+			int rowFromBottom = H - marginsY - j;
+			double halfWidthPerRow = (0.5 * w) / h;
+			int inset = (int)(rowFromBottom * halfWidthPerRow);
+			int leftEdge = marginsX + inset;
+			if (i < leftEdge || i > W - leftEdge) {
 				return false;
 			}
-			double d3 = H - marginsY;
-			double d5 = d3;
-			double d1 = marginsY;
-			double d8 = W - marginsY;
-			double d2 = marginsY + heigtOfGreyField;
-			double d4 = 0.5 * W;
+			double yP = H - marginsY;
+			double yR = yP;
+			double xP = marginsY;
+			double xR = W - marginsY;
+			double yQ = marginsY + heigtOfGreyField;
+			double xQ = 0.5 * W;
 			double dx = i - marginsX;
 			double dy = j - marginsY - heigtOfGreyField;
-			double lenPonCir = Math.Sqrt((0.5 * (d8 + d4) - d1) * (0.5 * (d8 + d4) - d1) + (0.5 * (d5 + d2) - d3) * (0.5 * (d5 + d2) - d3));
-			double lenQonCir = Math.Sqrt((0.5 * (d8 + d1) - d4) * (0.5 * (d8 + d1) - d4) + (0.5 * (d5 + d3) - d2) * (0.5 * (d5 + d3) - d2));
-			double lenRonCir = Math.Sqrt((0.5 * (d1 + d4) - d8) * (0.5 * (d1 + d4) - d8) + (0.5 * (d3 + d2) - d5) * (0.5 * (d3 + d2) - d5));
+			double lenPonCir = Math.Sqrt((0.5 * (xR + xQ) - xP) * (0.5 * (xR + xQ) - xP) + (0.5 * (yR + yQ) - yP) * (0.5 * (yR + yQ) - yP));
+			double lenQonCir = Math.Sqrt((0.5 * (xR + xP) - xQ) * (0.5 * (xR + xP) - xQ) + (0.5 * (yR + yP) - yQ) * (0.5 * (yR + yP) - yQ));
+			double lenRonCir = Math.Sqrt((0.5 * (xP + xQ) - xR) * (0.5 * (xP + xQ) - xR) + (0.5 * (yP + yQ) - yR) * (0.5 * (yP + yQ) - yR));
 			// Each of the three distances is divided by a tenth of a reference length and raised
 			// to the 8th power by three squarings. Each corner's weight therefore falls off
 			// sharply away from it. A channel is reduced by av times that corner's share of the
@@ -905,12 +892,12 @@ namespace TorvoTix {
 			lenPonCir *= 0.1;
 			lenQonCir *= 0.1;
 			lenRonCir *= 0.1;
-			double lenPitem = Math.Sqrt((dx - d1) * (dx - d1) + (dy - d3) * (dy - d3));
-			double lenQitem = Math.Sqrt((dx - d4) * (dx - d4) + (dy - d2) * (dy - d2));
-			double lenRitem = Math.Sqrt((dx - d8) * (dx - d8) + (dy - d5) * (dy - d5));
-			lenPitem /= (double)(lenPonCir);
-			lenQitem /= (double)(lenQonCir);
-			lenRitem /= (double)(lenRonCir);
+			double lenPitem = Math.Sqrt((dx - xP) * (dx - xP) + (dy - yP) * (dy - yP));
+			double lenQitem = Math.Sqrt((dx - xQ) * (dx - xQ) + (dy - yQ) * (dy - yQ));
+			double lenRitem = Math.Sqrt((dx - xR) * (dx - xR) + (dy - yR) * (dy - yR));
+			lenPitem /= lenPonCir;
+			lenQitem /= lenQonCir;
+			lenRitem /= lenRonCir;
 			lenPitem *= lenPitem;
 			lenQitem *= lenQitem;
 			lenRitem *= lenRitem;
