@@ -18,67 +18,61 @@ namespace TorvoTix
             // Rows outside the vertical margins lie outside the palette; false is returned with r,
             // g, b left equal to selectColor.
             if (j > H - marginsY || j < marginsY) { return false; }
-            double a, c;
-            double d, e;
-            double f, h;
-            double k, l, m;
-            double n, o;
-            double p, q, s, t;
+            double xP, yP;
+            double xQ, yQ;
+            double xR, yR;
+            double lenPitem, lenQitem, lenRitem;
+            double sum, lenPonCir, lenQonCir, lenRonCir;
 
-            int u, v;
+            int leftEdge, inset;
             int w = W - 2 * marginsX;
             int height = H - 2 * marginsY;
-            int l1 = H - marginsY - j;
-            w = W - 2 * marginsX;
-            height = H - 2 * marginsY;
+            int rowFromBottom = H - marginsY - j;
             // The triangle narrows by coeff pixels on each side per row going up; with W=200,
             // H=100 and margins of 10 the inner width is 180, the inner height 80, and coeff is
             // 1.125, so the top row keeps about a single pixel.
             double coeff = 0.5 * w / height; // coefficient of decrease of dark gray lines ;    
-            v = (int)(l1 * coeff);
-            u = marginsX + v;
-            // Pixels left or right of the triangle at this row are rejected; u grows from marginsX
-            // at the bottom row.
-            if (i < u || i > W - u) { return false; }
-            // The three corners are (a,c) bottom-left, (d,e) top-centre and (f,h) bottom-right; f
-            // uses marginsY, not marginsX, as the right margin.
-            c = H - marginsY;
-            h = c;
-            a = marginsY;
-            f = W - marginsY;
-            e = marginsY;
-            d = 0.5 * W;
-            n = i;
-            o = j;
-            double contrast = 0.1, smallDistance = 0.5;
-            // Each of q, s, t is one tenth of the distance from a triangle corner to the midpoint
-            // of the other two corners, so k, l and m below are scaled so that each reaches 10 at
-            // that midpoint.
-            q = contrast * Math.Sqrt((smallDistance * (f + d) - a) * (smallDistance * (f + d) - a) + (smallDistance * (h + e) - c) * (smallDistance * (h + e) - c));
-            s = contrast * Math.Sqrt((smallDistance * (f + a) - d) * (smallDistance * (f + a) - d) + (smallDistance * (h + c) - e) * (smallDistance * (h + c) - e));
-            t = contrast * Math.Sqrt((smallDistance * (a + d) - f) * (smallDistance * (a + d) - f) + (smallDistance * (c + e) - h) * (smallDistance * (c + e) - h));
-            k = Math.Sqrt((n - a) * (n - a) + (o - c) * (o - c));
-            l = Math.Sqrt((n - d) * (n - d) + (o - e) * (o - e));
-            m = Math.Sqrt((n - f) * (n - f) + (o - h) * (o - h));
-            k = k / (q);
-            l = l / (s);
-            m = m / (t);
+            inset = (int)(rowFromBottom * coeff);
+            leftEdge = marginsX + inset;
+            // Pixels left or right of the triangle at this row are rejected; leftEdge grows from
+            // marginsX at the bottom row.
+            if (i < leftEdge || i > W - leftEdge) { return false; }
+            // The three corners are P bottom-left, Q top-centre and R bottom-right; xR uses
+            // marginsY, not marginsX, as the right margin.
+            yP = H - marginsY;
+            yR = yP;
+            xP = marginsY;
+            xR = W - marginsY;
+            yQ = marginsY;
+            xQ = 0.5 * W;
+            // Each of lenPonCir, lenQonCir and lenRonCir is one tenth of the distance from a
+            // triangle corner to the midpoint of the other two corners, so lenPitem, lenQitem and
+            // lenRitem below are scaled so that each reaches 10 at that midpoint.
+            lenPonCir = 0.1 * Math.Sqrt((0.5 * (xR + xQ) - xP) * (0.5 * (xR + xQ) - xP) + (0.5 * (yR + yQ) - yP) * (0.5 * (yR + yQ) - yP));
+            lenQonCir = 0.1 * Math.Sqrt((0.5 * (xR + xP) - xQ) * (0.5 * (xR + xP) - xQ) + (0.5 * (yR + yP) - yQ) * (0.5 * (yR + yP) - yQ));
+            lenRonCir = 0.1 * Math.Sqrt((0.5 * (xP + xQ) - xR) * (0.5 * (xP + xQ) - xR) + (0.5 * (yP + yQ) - yR) * (0.5 * (yP + yQ) - yR));
+            lenPitem = Math.Sqrt((i - xP) * (i - xP) + (j - yP) * (j - yP));
+            lenQitem = Math.Sqrt((i - xQ) * (i - xQ) + (j - yQ) * (j - yQ));
+            lenRitem = Math.Sqrt((i - xR) * (i - xR) + (j - yR) * (j - yR));
+            lenPitem = lenPitem / lenPonCir;
+            lenQitem = lenQitem / lenQonCir;
+            lenRitem = lenRitem / lenRonCir;
             // Squaring three times raises each scaled distance to the eighth power, so the nearest
-            // corner dominates p and the colour blends sharply near each corner.
-            k = k * k;
-            l = l * l;
-            m = m * m;
-            k = k * k;
-            l = l * l;
-            m = m * m;
-            k = k * k; l = l * l; m = m * m;
-            p = k + l + m;
-            // k/p, l/p and m/p sum to 1, so r, g and b together lose exactly av from 3*255 before
-            // clamping; a point at a corner keeps that channel near 255 and drops the other two by
-            // about av/2.
-            r = secureByteInterval((int)(255 - av * (k / p)));
-            g = secureByteInterval((int)(255 - av * (l / p)));
-            b = secureByteInterval((int)(255 - av * (m / p)));
+            // corner dominates sum and the colour blends sharply near each corner.
+            lenPitem = lenPitem * lenPitem;
+            lenQitem = lenQitem * lenQitem;
+            lenRitem = lenRitem * lenRitem;
+            lenPitem = lenPitem * lenPitem;
+            lenQitem = lenQitem * lenQitem;
+            lenRitem = lenRitem * lenRitem;
+            lenPitem = lenPitem * lenPitem; lenQitem = lenQitem * lenQitem; lenRitem = lenRitem * lenRitem;
+            sum = lenPitem + lenQitem + lenRitem;
+            // The three shares of sum add up to 1, so r, g and b together lose exactly av from
+            // 3*255 before clamping; a point at a corner keeps that channel near 255 and drops the
+            // other two by about av/2.
+            r = secureByteInterval((int)(255 - av * (lenPitem / sum)));
+            g = secureByteInterval((int)(255 - av * (lenQitem / sum)));
+            b = secureByteInterval((int)(255 - av * (lenRitem / sum)));
             return true;
         }
         /// <summary>
@@ -108,7 +102,7 @@ namespace TorvoTix
                 colR = clr.R; colG = clr.G; colB = clr.B;
                 // 1000 exceeds the largest possible difference of 3*255=765, so the first palette
                 // pixel always becomes the first candidate.
-                int tmp, min = 1000;
+                int difference, min = 1000;
                 // Rows start at the margin minus the grey band height, skipping rows above the
                 // palette.
                 for (j = marginH_ColorControl - greyHeight_colorControl; j < height; j++)
@@ -118,10 +112,10 @@ namespace TorvoTix
                     {
                         if (colorAtPositionInColorBitmap(i, j, marginW_ColorControl, marginH_ColorControl, greyHeight_colorControl, pictureColor.Width, pictureColor.Height, ref r, ref g, ref b, avMin))
                         {
-                            tmp = Math.Abs(colR - r) + Math.Abs(colG - g) + Math.Abs(colB - b);
+                            difference = Math.Abs(colR - r) + Math.Abs(colG - g) + Math.Abs(colB - b);
                             // The strict comparison keeps the first pixel found among equal
                             // differences, in row-major order.
-                            if (tmp < min) { min = tmp; p.X = i; p.Y = j; }
+                            if (difference < min) { min = difference; p.X = i; p.Y = j; }
                         }
                     }
                 }
@@ -136,12 +130,12 @@ namespace TorvoTix
         private Color FromHue(int hue)
         {
             int r, g, b;
-            double b1;
+            double step;
             r = 0; g = 0; b = 0;
-            // b1 is 4.25, but the (int) casts in most branches truncate it to 4 before
+            // step is 4.25, but the (int) casts in most branches truncate it to 4 before
             // multiplying, so for example hue 59 gives g = 236 rather than 250; only the 180–240
             // branch uses the full 4.25.
-            b1 = 255d / 60;
+            step = 255d / 60;
 
             if (hue == 0) { return Color.FromArgb(175, 175, 175); }
 
@@ -149,12 +143,12 @@ namespace TorvoTix
             if (hue < 60)
             {
                 r = 255;
-                g = (int)b1 * hue;
+                g = (int)step * hue;
                 b = 0;
             }
             else if (hue < 120)
             {
-                r = 255 - (int)b1 * (hue - 60);
+                r = 255 - (int)step * (hue - 60);
                 g = 255;
                 b = 0;
             }
@@ -162,17 +156,17 @@ namespace TorvoTix
             {
                 r = 0;
                 g = 255;
-                b = (int)b1 * (hue - 120);
+                b = (int)step * (hue - 120);
             }
             else if (hue < 240)
             {
                 r = 0;
-                g = (int)(255 - b1 * (hue - 180));
+                g = (int)(255 - step * (hue - 180));
                 b = 255;
             }
             else if (hue < 300)
             {
-                r = (int)b1 * (hue - 240);
+                r = (int)step * (hue - 240);
                 g = 0;
                 b = 255;
             }
@@ -180,7 +174,7 @@ namespace TorvoTix
             {
                 r = 255;
                 g = 0;
-                b = 255 - (int)b1 * (hue - 300);
+                b = 255 - (int)step * (hue - 300);
             }
             return Color.FromArgb(secureInInterval(r, 255), secureInInterval(g, 255), secureInInterval(b, 255));
         }
@@ -190,23 +184,22 @@ namespace TorvoTix
         /// </summary>
         private Color FromSaturation(int sat, int i, int w)
         {
-            double a = (double)sat * 0.01;
+            double part = sat * 0.01;
             // The factors sum to 0.989, so sat shrinks slightly; input 100 becomes about 98.
-            sat = (int)(100d * (0.606 * a + 0.383 * a));
+            sat = (int)(100d * (0.606 * part + 0.383 * part));
             int r, g, b;
             r = 0; g = 0; b = 0;
-            int a1, b1;
-            // With sat 98, b1 = 1 and a1 = 252; with sat 0, b1 = 85 and a1 = 85, giving grey.
-            b1 = (int)(0.85 * (100 - sat));
-            a1 = 255 - (int)(1.7 * (100 - sat));
+            int strong, weak;
+            // With sat 98, weak = 1 and strong = 252; with sat 0, weak = 85 and strong = 85, giving
+            // grey.
+            weak = (int)(0.85 * (100 - sat));
+            strong = 255 - (int)(1.7 * (100 - sat));
             // w below 3 would make j1 zero and put every pixel in the blue branch.
             if (w < 3) { w = 3; }
             int j = i % w, j1 = w / 3;
-            if (j < j1) { r = a1; g = b1; b = b1; }
-            else if (j < 2 * j1) { r = b1; g = a1; b = b1; }
-            else { r = b1; g = b1; b = a1; }
-            Color color = Color.FromArgb(secureInInterval(r, 255), secureInInterval(g, 255), secureInInterval(b, 255));
-            color.GetSaturation();
+            if (j < j1) { r = strong; g = weak; b = weak; }
+            else if (j < 2 * j1) { r = weak; g = strong; b = weak; }
+            else { r = weak; g = weak; b = strong; }
             return Color.FromArgb(secureInInterval(r, 255), secureInInterval(g, 255), secureInInterval(b, 255));
         }
         /// <summary>
@@ -243,8 +236,8 @@ namespace TorvoTix
             int width_1 = width - (xBegin + xEnd), heigh_1 = height - (yBegin + yEnd);
             // Source bins per pixel column; recomputed once n is known for the chosen histogram
             // type.
-            float coeffX = (float)n / (float)(width_1);
-            long num = 0, num2 = 0;
+            float coeffX = (float)n / width_1;
+            long bar = 0, barStandard = 0;
             // max only gates the scaling below; it keeps the brightness maximum for types that do
             // not set it.
             double max = maxBrightSel;
@@ -320,7 +313,7 @@ namespace TorvoTix
                     maxTypePartSt = maxSaturationPartSelStandard;
                     break;
             }
-            coeffX = (float)n / (float)(width_1);
+            coeffX = (float)n / width_1;
 
 
 
@@ -332,17 +325,14 @@ namespace TorvoTix
             // comparable.
             maxTypePart = Math.Max(maxTypePart, maxTypePartSt);
             maxTypePartSt = maxTypePart;
-            double tmp = 0;
 
             if (max > 0)
             {
                 if (nPointsInSelection > 0)
                 {
-                    // maxTypePart appears to be the tallest bin as a share of pixels; multiplied
-                    // by the pixel count it gives the tallest count, which is then mapped to
-                    // heigh_1 pixels.
-                    tmp = maxTypePart * nPointsInSelection;
-                    maxTypePart = heigh_1 / tmp;
+                    // maxTypePart is the tallest bin as a share of pixels; multiplied by the pixel
+                    // count it gives the tallest count, which is then mapped to heigh_1 pixels.
+                    maxTypePart = heigh_1 / (maxTypePart * nPointsInSelection);
                 }
                 else
                 {
@@ -363,26 +353,26 @@ namespace TorvoTix
             {
                 maxTypePart = 1d;
             }
-            Pen pen2 = null;
+            Pen penStandard = null;
             switch (typeOfHistogram)
             {
                 case (int)TypeOfColorDistribution.red:
-                    pen2 = new Pen(Color.FromArgb(120, Color.Gold), 1);
+                    penStandard = new Pen(Color.FromArgb(120, Color.Gold), 1);
                     break;
                 case (int)TypeOfColorDistribution.green:
-                    pen2 = new Pen(Color.FromArgb(120, Color.Gold), 1);
+                    penStandard = new Pen(Color.FromArgb(120, Color.Gold), 1);
                     break;
                 case (int)TypeOfColorDistribution.blue:
-                    pen2 = new Pen(Color.FromArgb(120, Color.Gold), 1);
+                    penStandard = new Pen(Color.FromArgb(120, Color.Gold), 1);
                     break;
                 case (int)TypeOfColorDistribution.brightness:
-                    pen2 = new Pen(Color.FromArgb(120, Color.Gold), 1);
+                    penStandard = new Pen(Color.FromArgb(120, Color.Gold), 1);
                     break;
                 case (int)TypeOfColorDistribution.hue:
-                    pen2 = new Pen(Color.FromArgb(120, Color.Black), 1);
+                    penStandard = new Pen(Color.FromArgb(120, Color.Black), 1);
                     break;
                 case (int)TypeOfColorDistribution.saturation:
-                    pen2 = new Pen(Color.FromArgb(120, Color.Gray), 1);
+                    penStandard = new Pen(Color.FromArgb(120, Color.Gray), 1);
                     break;
             }
             for (i = 0; i < width_1; i++)
@@ -400,76 +390,76 @@ namespace TorvoTix
                     switch (typeOfHistogram)
                     {
                         case (int)TypeOfColorDistribution.red:
-                            num = redDistr[secureInInterval(xNow, 255)];
-                            num2 = redDistrStandard[secureInInterval(xNow, 255)];
+                            bar = redDistr[secureInInterval(xNow, 255)];
+                            barStandard = redDistrStandard[secureInInterval(xNow, 255)];
                             break;
                         case (int)TypeOfColorDistribution.green:
-                            num = greenDistr[secureInInterval(xNow, 255)];
-                            num2 = greenDistrStandard[secureInInterval(xNow, 255)];
+                            bar = greenDistr[secureInInterval(xNow, 255)];
+                            barStandard = greenDistrStandard[secureInInterval(xNow, 255)];
                             break;
                         case (int)TypeOfColorDistribution.blue:
-                            num = blueDistr[secureInInterval(xNow, 255)];
-                            num2 = blueDistrStandard[secureInInterval(xNow, 255)];
+                            bar = blueDistr[secureInInterval(xNow, 255)];
+                            barStandard = blueDistrStandard[secureInInterval(xNow, 255)];
                             break;
                         case (int)TypeOfColorDistribution.brightness:
-                            num = brightDistr[secureInInterval(xNow, 255)];
-                            num2 = brightDistrStandard[secureInInterval(xNow, 255)];
+                            bar = brightDistr[secureInInterval(xNow, 255)];
+                            barStandard = brightDistrStandard[secureInInterval(xNow, 255)];
                             break;
                         case (int)TypeOfColorDistribution.hue:
-                            num = hueDistr[secureInInterval(xNow, 359)];
-                            num2 = hueDistrStandard[secureInInterval(xNow, 359)];
+                            bar = hueDistr[secureInInterval(xNow, 359)];
+                            barStandard = hueDistrStandard[secureInInterval(xNow, 359)];
                             break;
                         case (int)TypeOfColorDistribution.saturation:
-                            num = saturationDistr[secureInInterval(xNow, 99)];
-                            num2 = saturationDistrStandard[secureInInterval(xNow, 99)];
+                            bar = saturationDistr[secureInInterval(xNow, 99)];
+                            barStandard = saturationDistrStandard[secureInInterval(xNow, 99)];
                             break;
                     }
                     // Bin counts become bar heights in pixels.
-                    num = Convert.ToInt64(num * maxTypePart);
-                    num2 = Convert.ToInt64(num2 * maxTypePartSt);
+                    bar = Convert.ToInt64(bar * maxTypePart);
+                    barStandard = Convert.ToInt64(barStandard * maxTypePartSt);
                 }
                 else
                 {
-                    num = 0;
-                    long num1 = 0, num3 = 0;
+                    bar = 0;
+                    long maxBar = 0, maxBarStandard = 0;
 
                     for (j = xNow; j <= xNext; j++)
                     {
                         switch (typeOfHistogram)
                         {
                             case (int)TypeOfColorDistribution.red:
-                                num = redDistr[secureInInterval(j, 255)];
-                                num2 = redDistrStandard[secureInInterval(j, 255)];
+                                bar = redDistr[secureInInterval(j, 255)];
+                                barStandard = redDistrStandard[secureInInterval(j, 255)];
                                 break;
                             case (int)TypeOfColorDistribution.green:
-                                num = greenDistr[secureInInterval(j, 255)];
-                                num2 = greenDistrStandard[secureInInterval(j, 255)];
+                                bar = greenDistr[secureInInterval(j, 255)];
+                                barStandard = greenDistrStandard[secureInInterval(j, 255)];
                                 break;
                             case (int)TypeOfColorDistribution.blue:
-                                num = blueDistr[secureInInterval(j, 255)];
-                                num2 = blueDistrStandard[secureInInterval(j, 255)];
+                                bar = blueDistr[secureInInterval(j, 255)];
+                                barStandard = blueDistrStandard[secureInInterval(j, 255)];
                                 break;
                             case (int)TypeOfColorDistribution.brightness:
-                                num = brightDistr[secureInInterval(j, 255)];
-                                num2 = brightDistrStandard[secureInInterval(j, 255)];
+                                bar = brightDistr[secureInInterval(j, 255)];
+                                barStandard = brightDistrStandard[secureInInterval(j, 255)];
                                 break;
                             case (int)TypeOfColorDistribution.hue:
-                                num = hueDistr[secureInInterval(j, 359)];
-                                num2 = hueDistrStandard[secureInInterval(j, 359)];
+                                bar = hueDistr[secureInInterval(j, 359)];
+                                barStandard = hueDistrStandard[secureInInterval(j, 359)];
                                 break;
                             case (int)TypeOfColorDistribution.saturation:
-                                num = saturationDistr[secureInInterval(j, 99)];
-                                num2 = saturationDistrStandard[secureInInterval(j, 99)];
+                                bar = saturationDistr[secureInInterval(j, 99)];
+                                barStandard = saturationDistrStandard[secureInInterval(j, 99)];
                                 break;
                         }
-                        // num1 and num3 start at 0 and keep the running maximum.
-                        if (num > num1) { num1 = num; }
-                        if (num2 > num3) { num3 = num2; }
+                        // maxBar and maxBarStandard start at 0 and keep the running maximum.
+                        if (bar > maxBar) { maxBar = bar; }
+                        if (barStandard > maxBarStandard) { maxBarStandard = barStandard; }
                     }
-                    num = num1;
-                    num2 = num3;
-                    num = Convert.ToInt64(num * maxTypePart);
-                    num2 = Convert.ToInt64(num2 * maxTypePartSt);
+                    bar = maxBar;
+                    barStandard = maxBarStandard;
+                    bar = Convert.ToInt64(bar * maxTypePart);
+                    barStandard = Convert.ToInt64(barStandard * maxTypePartSt);
                 }
 
 
@@ -498,15 +488,16 @@ namespace TorvoTix
                         break;
                 }
                 // The bar base is the bottom of the frame drawn above.
-                graphics.DrawLine(pen, xBegin + i, height - yEnd, xBegin + i, height - yEnd - num);
+                graphics.DrawLine(pen, xBegin + i, height - yEnd, xBegin + i, height - yEnd - bar);
                 if (checkBoxShowComparison.Checked)
                 {
-                    // pen2 is drawn half-transparent over the selection bar so both stay visible.
-                    graphics.DrawLine(pen2, xBegin + i, height - yEnd, xBegin + i, height - yEnd - num2);
+                    // penStandard is drawn half-transparent over the selection bar so both stay
+                    // visible.
+                    graphics.DrawLine(penStandard, xBegin + i, height - yEnd, xBegin + i, height - yEnd - barStandard);
                 }
                 pen.Dispose();
             }
-            pen2.Dispose();
+            penStandard.Dispose();
 
             graphics.Dispose();
             pictureHistogram.Image = histogramBitmap;
@@ -533,7 +524,7 @@ namespace TorvoTix
             byte r = 255, g = 255, b = 255;
             int avMin = 128;
             byte colR = selectColor.R, colG = selectColor.G, colB = selectColor.B;
-            int tmpX = -1, tmpY = -1;
+            int markX = -1, markY = -1;
             for (j = 0; j < height; j++)
             {
                 jW = j * stride;
@@ -546,41 +537,41 @@ namespace TorvoTix
                     ptr[k] = b; ptr[k + 1] = g; ptr[k + 2] = r;
                 }
             }
-            tmpX = posInColorBitmap.X; tmpY = posInColorBitmap.Y;
+            markX = posInColorBitmap.X; markY = posInColorBitmap.Y;
             int i1, j1;
             // The cross is black on light colours and white on dark ones, judged by the mean of
             // the three channels.
-            int ambit = (colR + colG + colB) / 3; byte v;
+            int average = (colR + colG + colB) / 3; byte v;
             for (v = 0; v < 7; v++)
             {
-                j1 = tmpY; i1 = tmpX + 2 + v;
+                j1 = markY; i1 = markX + 2 + v;
                 // Each arm pixel is checked separately, so a cross near an edge is clipped instead
                 // of written outside the buffer.
                 if (j1 >= 0 && j1 < height && i1 >= 0 && i1 < width)
                 {
                     k = j1 * stride + i1 * 3;
-                    if (ambit > 128) { ptr[k] = 0; ptr[k + 1] = 0; ptr[k + 2] = 0; }
+                    if (average > 128) { ptr[k] = 0; ptr[k + 1] = 0; ptr[k + 2] = 0; }
                     else { ptr[k] = 255; ptr[k + 1] = 255; ptr[k + 2] = 255; }
                 }
-                i1 = tmpX - 2 - v;
+                i1 = markX - 2 - v;
                 if (j1 >= 0 && j1 < height && i1 >= 0 && i1 < width)
                 {
                     k = j1 * stride + i1 * 3;
-                    if (ambit > 128) { ptr[k] = 0; ptr[k + 1] = 0; ptr[k + 2] = 0; }
+                    if (average > 128) { ptr[k] = 0; ptr[k + 1] = 0; ptr[k + 2] = 0; }
                     else { ptr[k] = 255; ptr[k + 1] = 255; ptr[k + 2] = 255; }
                 }
-                i1 = tmpX; j1 = tmpY + 2 + v;
+                i1 = markX; j1 = markY + 2 + v;
                 if (j1 >= 0 && j1 < height && i1 >= 0 && i1 < width)
                 {
                     k = j1 * stride + i1 * 3;
-                    if (ambit > 128) { ptr[k] = 0; ptr[k + 1] = 0; ptr[k + 2] = 0; }
+                    if (average > 128) { ptr[k] = 0; ptr[k + 1] = 0; ptr[k + 2] = 0; }
                     else { ptr[k] = 255; ptr[k + 1] = 255; ptr[k + 2] = 255; }
                 }
-                i1 = tmpX; j1 = tmpY - 2 - v;
+                i1 = markX; j1 = markY - 2 - v;
                 if (j1 >= 0 && j1 < height && i1 >= 0 && i1 < width)
                 {
                     k = j1 * stride + i1 * 3;
-                    if (ambit > 128) { ptr[k] = 0; ptr[k + 1] = 0; ptr[k + 2] = 0; }
+                    if (average > 128) { ptr[k] = 0; ptr[k + 1] = 0; ptr[k + 2] = 0; }
                     else { ptr[k] = 255; ptr[k + 1] = 255; ptr[k + 2] = 255; }
                 }
             }
