@@ -33,7 +33,7 @@ namespace TorvoTix
             updateMainPictureDemoOrNot(ref mainPictureBitmap);
         }
         //------------------------------------------------------
-        private unsafe void fillUpStataistccsOfHSL(ref ArrayList sl, byte* p, int wb, int w, int h)
+        private unsafe void fillUpStatisticsOfHSL(ref ArrayList sl, byte* p, int wb, int w, int h)
         //------------------------------------------------------
         {
             bool thereAreMore = false;
@@ -310,12 +310,12 @@ namespace TorvoTix
             // k0 is the stretch that would carry endLight up to 255. Example: mean 100 and
             // endLight 200 give k0 = 155/100 = 1.55. When endLight equals the mean the divisor is
             // 0, and the factor stays x0 above the mean.
-            if (endLight < k1) k0 = (k1 - avrBright) / (double)(endLight - avrBright);
+            if (endLight < k1) k0 = (k1 - avrBright) / (endLight - avrBright);
             else k0 = 1;
 
             // Above the mean, the factor grows in a straight line from x0 at the mean to x0*k0 at
             // endLight, and keeps rising past it up to bin 254.
-            k = k0 - 1.0; k2 = (double)(endLight - avrBright); k20 = k2 != 0 ? k / k2 : 0;
+            k = k0 - 1.0; k2 = endLight - avrBright; k20 = k2 != 0 ? k / k2 : 0;
             for (i0 = (int)avrBright; i0 < 255; i0++)
             {
                 x1 = 1 + k20 * (i0 - avrBright);
@@ -323,7 +323,7 @@ namespace TorvoTix
             }
 
             //----------------------------
-            if (endDark > k10) k1 = (double)(k10 - avrBright) / (double)(endDark - avrBright);
+            if (endDark > k10) k1 = (k10 - avrBright) / (endDark - avrBright);
             else k1 = 1;
 
             // Below the mean, the factor falls in a straight line from x0 at the mean toward the
@@ -365,15 +365,15 @@ namespace TorvoTix
                     // Each pixel looks up its factor by its own mean brightness. A pure white
                     // pixel (bin 255) gets factor 0.
                     vb = colorKoeffs[bytesBrigtns];
-                    r = (byte)(jnr);
-                    g = (byte)(jng);
-                    b = (byte)(jnb);
+                    r = jnr;
+                    g = jng;
+                    b = jnb;
                     // The factor goes through the lightness curve in makeBrighter, not as a direct
                     // multiply on R, G and B.
                     makeBrighter(ref r, ref g, ref b, vb);
-                    *(p + j + 0) = (byte)(b);
-                    *(p + j + 1) = (byte)(g);
-                    *(p + j + 2) = (byte)(r);
+                    *(p + j + 0) = b;
+                    *(p + j + 1) = g;
+                    *(p + j + 2) = r;
                 }
             }
         }
@@ -384,7 +384,7 @@ namespace TorvoTix
             if (sl.Count <= 0) return;
 
             //-------- select everything
-            fillUpStataistccsOfHSL(ref sl, p, wb, w, h);
+            fillUpStatisticsOfHSL(ref sl, p, wb, w, h);
 
             statLightness.Avr();
             // lowerLimit and upperLimit are the lightness values that cut off the darkest and
@@ -512,7 +512,7 @@ namespace TorvoTix
         //------------------------------------------------------
         {
             double k, br;
-            double br1 = (double)(avBite);
+            double br1 = avBite;
             br = 0.33333333 * (b + g + r);
             double delta;
             delta = br - br1;
@@ -686,7 +686,7 @@ namespace TorvoTix
                 if (brightness >= 0.999) { r = 255; g = 255; b = 255; return; }
                 // The target is a fraction of the full sum of 765. Channels are scaled by the same
                 // factor so their ratios hold until one of them clips.
-                double k1 = ((double)(3.0 * 255)) * brightness;
+                double k1 = 3.0 * 255 * brightness;
                 // A black input makes _kk 0, so k is infinite; the casts then feed
                 // secureByteInterval values that are not defined.
                 double k = k1 / _kk;
@@ -709,7 +709,7 @@ namespace TorvoTix
             double _kk = (r + g + b);
             if (brightness <= 0.001) { r = 0; g = 0; b = 0; return; }
             if (brightness >= 0.999) { r = 255; g = 255; b = 255; return; }
-            double k1 = ((double)(3.0 * 255)) * brightness;
+            double k1 = 3.0 * 255 * brightness;
             double k = k1 / _kk;
             r1 = (int)(r * k);
             g1 = (int)(g * k); 
@@ -726,7 +726,7 @@ namespace TorvoTix
             double _kk = (r + g + b);
             if (brightness <= 0.001) { r = 0; g = 0; b = 0; return; }
             if (brightness >= 0.999) { r = 255; g = 255; b = 255; return; }
-            double k1 = ((double)(3.0 * 255)) * brightness;
+            double k1 = 3.0 * 255 * brightness;
             double k = k1 / _kk;
             r1 = (int)(r * k);
             g1 = (int)(g * k);
@@ -817,8 +817,7 @@ namespace TorvoTix
         {
             if (x < 0) return (byte)0;
             if (x > 255) return (byte)255;
-            byte x1 = (byte)(x);
-            return x1;
+            return (byte)x;
         }
         //------------------------------------------------------
         private int secureInInterval(int x, int iMax)
@@ -826,8 +825,7 @@ namespace TorvoTix
         {
             if (x < 0) return 0;
             if (x > iMax) return iMax;
-            int x1 = (x);
-            return x1;
+            return x;
         }
         //------------------------------------------------------
         private unsafe void createDistributionArrayForSelectedArea(ref ArrayList sl)

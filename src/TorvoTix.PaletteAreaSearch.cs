@@ -105,7 +105,7 @@ namespace TorvoTix
                 // colour.
                 for (int i = marginW_ColorControl; i < (imW - marginW_ColorControl); i++)
                 {
-                    colorX = (double)(i - marginW_ColorControl) / (double)(imW - 2 * marginW_ColorControl);
+                    colorX = (double)(i - marginW_ColorControl) / (imW - 2 * marginW_ColorControl);
                     resR = cR; resG = cG; resB = cB;
                     convertFromHSL_to_RGB(selHue, selSat, colorX, ref resR, ref resG, ref resB);
                     // The first column whose lightness exceeds the selected one gets a single
@@ -151,7 +151,7 @@ namespace TorvoTix
                 // Each swatch gets an equal, possibly fractional, width. For example, with 300
                 // usable pixels and 16 colours, iStep is 18.75, so column offset 40 gives index 2
                 // (Red).
-                double iStep = (double)(imW - 2 * marginW_ColorControl) / (double)countColor;
+                double iStep = (double)(imW - 2 * marginW_ColorControl) / countColor;
                 int iColor = 0;
                 Color makingColor = Color.White;
                 for (int j = marginW_ColorControl; j < (imW - marginW_ColorControl); j++)

@@ -76,7 +76,7 @@ namespace TorvoTix
 			{
 				// The strip is too wide, so width and height shrink by the same factor. Example:
 				// frames 1000 wide in a 500-wide control give zoom 0.5.
-				zoomTemp = (double)workingPicture.Width / (double)wSum;
+				zoomTemp = (double)workingPicture.Width / wSum;
 				wholeSizeCadrs = new Size((int)(wSum * zoomTemp), (int)(hMax * zoomTemp));  
 			}
 			else
@@ -89,12 +89,12 @@ namespace TorvoTix
 				{
 					h = ((Bitmap)undoBitmaps[i]).Height;
 					w = ((Bitmap)undoBitmaps[i]).Width;
-					zoomTemp = (double)workingPicture.Height / (double)h;
+					zoomTemp = (double)workingPicture.Height / h;
 					wSum2 += (int)(w * zoomTemp);
 				}
 				if (wSum2 > workingPicture.Width)
 				{
-					zoomTemp = (double)workingPicture.Width / (double)wSum2;
+					zoomTemp = (double)workingPicture.Width / wSum2;
 					hMax = workingPicture.Width;
 					wholeSizeCadrs = new Size(hMax, (int)(workingPicture.Height * zoomTemp));  
 				}
@@ -116,7 +116,7 @@ namespace TorvoTix
 			for (int i=0; i<numberOfBitmapsInArray; i++)
 			{
 				wCadr = ((Bitmap)undoBitmaps[i]).Width;
-				zoom = (double)((Bitmap)undoBitmaps[i]).Height/(double)wholeSizeCadrs.Height;
+				zoom = (double)((Bitmap)undoBitmaps[i]).Height/wholeSizeCadrs.Height;
 				insertOneCadr(ref undoWorkingBitmap, i, prevOfset);
 				// The offset advances in bytes, three per 24bpp pixel, and uses the same width
 				// formula as insertOneCadr so the frames sit side by side with no gap. Example: an
@@ -187,7 +187,7 @@ namespace TorvoTix
 			{
 				h = ((Bitmap)undoBitmaps[j]).Height;
 				w = ((Bitmap)undoBitmaps[j]).Width;
-				zoomTemp = (double)workingBitmap.Height / (double)h;
+				zoomTemp = (double)workingBitmap.Height / h;
 				wSum2 += (int)(w * zoomTemp);
 				// Clamped so the last frame's border never lands past the right edge when rounding
 				// makes the scaled widths add up to more than the bitmap.
@@ -932,14 +932,14 @@ namespace TorvoTix
 			// historSum here counts only the pixels at or above the peak and is not guarded
 			// against zero. The peak bin always has a count, or the peak is bin 0, in which case
 			// the bins are also counted from 0.
-			summary = (long)((double)summary/(double)historSum); 
+			summary = (long)((double)summary/historSum); 
 			int blackValue = 2*(int)(summary*iNoise); 
 
 			int imageValue = 0; 
 			int firstValue = 0; 
 
 
-			double summaryDevider = (double)1/(double)(sM*sM); 
+			double summaryDevider = 1.0/(sM*sM); 
 			for (ii=0; ii<slCount; ii++)
 			{
 				line = (hLine)sl[ii]; 
@@ -970,12 +970,11 @@ namespace TorvoTix
 									(x*3)-(3*hWallWidth));
 							for (xTr=0; xTr<sM; xTr++)
 							{
-								uint sss;
-								sss = (uint)(xArg+3*xTr);
-								imageValue += pS[sss]; 
+								uint sampleIndex = xArg+3*xTr;
+								imageValue += pS[sampleIndex]; 
 								if (yArg == hWallWidth && xTr == hWallWidth)
 								{
-									firstValue = pS[sss]; 
+									firstValue = pS[sampleIndex]; 
 								}
 							}
 						} 
@@ -1002,12 +1001,11 @@ namespace TorvoTix
 									(x*3)-(3*hWallWidth)+1);
 							for (xTr=0; xTr<sM; xTr++)
 							{
-								uint sss;
-								sss = (uint)(xArg+3*xTr);
-								imageValue += pS[sss]; 
+								uint sampleIndex = xArg+3*xTr;
+								imageValue += pS[sampleIndex]; 
 								if (yArg == hWallWidth && xTr == hWallWidth)
 								{
-									firstValue = pS[sss]; 
+									firstValue = pS[sampleIndex]; 
 								}
 							}
 						} 
@@ -1031,12 +1029,11 @@ namespace TorvoTix
 									(x*3)-(3*hWallWidth)+2);
 							for (xTr=0; xTr<sM; xTr++)
 							{
-								uint sss;
-								sss = (uint)(xArg+3*xTr);
-								imageValue += pS[sss]; 
+								uint sampleIndex = xArg+3*xTr;
+								imageValue += pS[sampleIndex]; 
 								if (yArg == hWallWidth && xTr == hWallWidth)
 								{
-									firstValue = pS[sss]; 
+									firstValue = pS[sampleIndex]; 
 								}
 							}
 						} 
@@ -1103,12 +1100,12 @@ namespace TorvoTix
 					R = (convCenterIndex-j)*(convCenterIndex-j)+(convCenterIndex-i)*(convCenterIndex-i);
 					if (R != 0)
 					{
-						convMCCurrent = (double)convMultylayerCoeff/(double)R;
+						convMCCurrent = (double)convMultylayerCoeff/R;
 						convMatrixToFill[i, j] = convMCCurrent;
 						convAll += convMCCurrent; 
 					}
 				}
-			if (System.Math.Abs((double)convAll) < 0.000001)
+			if (System.Math.Abs(convAll) < 0.000001)
 				return false; 
 			factor = convAll; 
 			return true; 

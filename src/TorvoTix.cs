@@ -636,7 +636,7 @@ namespace TorvoTix
 			{
 				currentHeight = ((Bitmap)undoBitmaps[i]).Height;
 				currentWidth = ((Bitmap)undoBitmaps[i]).Width;
-				currentRatio = (double)heightMain / (double)currentHeight;
+				currentRatio = (double)heightMain / currentHeight;
 				cuurentXRight = cuurentXRight + (int)(currentWidth * currentRatio);
 
 				if(worksClick.X < cuurentXRight)
