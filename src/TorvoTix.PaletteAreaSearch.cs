@@ -61,12 +61,12 @@ namespace TorvoTix
                 int selX = -1, selY = -1;
                 // This is a fixed 15-pixel band kept free at the bottom. The swatch strip and the
                 // lower edge of the wheel are placed relative to it.
-                int imBores = 15;
+                int bottomBand = 15;
                 int colorBarTop = marginW_ColorControl, colorBarBottom = imW - marginW_ColorControl;
-                int colorBarLeft = imH - (marginH_ColorControl + imBores),
+                int colorBarLeft = imH - (marginH_ColorControl + bottomBand),
                     colorBarRight = marginH_ColorControl + greyHeight_colorControl;
-                int paletteTop = marginH_ColorControl + greyHeight_colorControl, paletteBottom = imH - (marginH_ColorControl + imBores);
-                int paletteLeft = imH - (marginH_ColorControl + imBores), paletteRight = marginW_ColorControl;
+                int paletteTop = marginH_ColorControl + greyHeight_colorControl, paletteBottom = imH - (marginH_ColorControl + bottomBand);
+                int paletteLeft = imH - (marginH_ColorControl + bottomBand), paletteRight = marginW_ColorControl;
                 double paletteRadius = 0.5 * (colorBarBottom - colorBarTop) / (colorBarLeft - colorBarRight);
 
                 int paletteCenterX = marginW_ColorControl, paletteCenterY = imH / 2;

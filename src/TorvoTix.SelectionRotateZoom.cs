@@ -713,7 +713,7 @@ namespace TorvoTix
                 updateColorSelectionBitmap();
             }
 
-            if ((tabControlsToModify.SelectedIndex == 3) || (tabControlsToModify.SelectedIndex == 1))
+            if ((tabControlsToModify.SelectedIndex == (int)TabControlsState.color_selection) || (tabControlsToModify.SelectedIndex == 1))
                 //check if selected tabPageMakeSelection(3)
             {
                 // Colour selection runs only when no rectangle, ellipse or pen selection mode is

@@ -141,24 +141,24 @@ namespace TorvoTix
 			else if (dw > 0 && dh <=0)
 			{
 				drawSize.Height = putInto.Height;
-				ratio = ((double)putInto.Height)/((double)imgSize.Height);
+				ratio = (double)putInto.Height/imgSize.Height;
 				drawSize.Width = (int)(ratio*imgSize.Width);
 			}
 			else if (dw <= 0 && dh >0)
 			{
 				drawSize.Width = putInto.Width;
-				ratio = ((double)putInto.Width)/((double)imgSize.Width);
+				ratio = (double)putInto.Width/imgSize.Width;
 				drawSize.Height = (int)(ratio*imgSize.Height);
 			}
 			else if (dw <= 0 && dh <=0)
 			{
 				drawSize.Height = putInto.Height;
-				ratio = ((double)putInto.Height)/((double)imgSize.Height);
+				ratio = (double)putInto.Height/imgSize.Height;
 				drawSize.Width = (int)(ratio*imgSize.Width);
 				if(drawSize.Width > putInto.Width)
 				{
 					drawSize.Width = putInto.Width;
-					ratio = ((double)putInto.Width)/((double)imgSize.Width);
+					ratio = (double)putInto.Width/imgSize.Width;
 					drawSize.Height = (int)(ratio*imgSize.Height);
 				}
 			}
@@ -166,8 +166,8 @@ namespace TorvoTix
 			// The scaled copy is always 24bpp, whatever drawSize turned out to be.
 			newBitmap = new Bitmap(drawSize.Width, drawSize.Height,PixelFormat.Format24bppRgb);
 			Graphics gr = Graphics.FromImage(newBitmap);
-			Rectangle Dragment = new Rectangle(0,0,newBitmap.Width, newBitmap.Height);
-			gr.DrawImage(initialBitmap,Dragment,0,0,initialBitmap.Width,initialBitmap.Height,
+			Rectangle drawArea = new Rectangle(0,0,newBitmap.Width, newBitmap.Height);
+			gr.DrawImage(initialBitmap,drawArea,0,0,initialBitmap.Width,initialBitmap.Height,
 				GraphicsUnit.Pixel);
 			gr.Dispose();
 
@@ -176,7 +176,7 @@ namespace TorvoTix
 			// The return value is the source-to-display factor, which is the inverse of the
 			// fitting factor. In the example above it is 1000/400 = 2.5, used to map display
 			// pixels back to image pixels.
-			ratio = ((double)initialBitmap.Width)/((double)newBitmap.Width);
+			ratio = (double)initialBitmap.Width/newBitmap.Width;
 			return ratio;
 		}
 
