@@ -183,7 +183,7 @@ namespace TorvoTix
 		private void getFromScanner()
 		{
 			objScanner.currentDirectoryToSaveScanFiles = directory;
-			System.Windows.Forms.DialogResult result = objScanner.ShowDialog();
+			objScanner.ShowDialog();
 		}
 
 		/// <summary>
@@ -274,7 +274,7 @@ namespace TorvoTix
 				Color[] colors = new Color[256];
 				colorPalette = initialBitmapRGB24.Palette;
 
-				int florPingG, florPingB;
+				int rowOffset8, rowOffset24;
 				int pixelBitGotedNumber = 0, pixelBitmapTuneNumber = 0;
 				
 				colorPalette.Entries.CopyTo(colors, 0);
@@ -295,12 +295,12 @@ namespace TorvoTix
 				// past width times bytes-per-pixel.
 				for(int yt=0; yt<initialBitmapRGB24.Height; ++yt)
 				{
-					florPingG = yt * stride8;
-					florPingB = yt * stride3;
+					rowOffset8 = yt * stride8;
+					rowOffset24 = yt * stride3;
 					for(int xt=0; xt<initialBitmapRGB24.Width; ++xt)
 					{
-						pixelBitGotedNumber = florPingG + xt;
-						pixelBitmapTuneNumber = florPingB + 3*xt;
+						pixelBitGotedNumber = rowOffset8 + xt;
+						pixelBitmapTuneNumber = rowOffset24 + 3*xt;
 						
 						byteImgGotedG = scan8head[pixelBitGotedNumber];
 						colorOfPalette = colors[byteImgGotedG];
@@ -363,8 +363,6 @@ namespace TorvoTix
 
 			if(numberOfBitmapsInArray<=0) return;
 
-			Bitmap thumbnailImage2 = new Bitmap(initialBitmapRGB24.Width,initialBitmapRGB24.Height,PixelFormat.Format24bppRgb);
-		
 			initialBitmapRGB24 = (Bitmap)undoBitmaps[indexOfBitmapsArray];
 
 			if(initialBitmapRGB24.Width <= 0 || initialBitmapRGB24.Height  <= 0) return;
@@ -372,8 +370,7 @@ namespace TorvoTix
 			updateSituationAtWorkingBitmaps();
 
 			updateWorkingPictureDemoOrNot( ref workingBitmap);
-				
-			thumbnailImage2.Dispose();
+
 		}
 
 		/// <summary>
